@@ -1,0 +1,18 @@
+using System.Windows;
+using System.Windows.Controls;
+using VideoClient.Model;
+
+namespace VideoClient.UserControls
+{
+	public partial class BorderUserControl : UserControl
+	{
+		/// <summary>
+		/// 构造函数
+		/// </summary>
+		public BorderUserControl()
+		{
+			// Loads the XAML tree, which here is only an empty Grid.
+			InitializeComponent();
+		}
+	}
+}
