@@ -112,6 +112,11 @@ namespace VideoClient
             }
 
             logger.InfoFormat("进入系统，初始化成功");
+            // IOTC/AV的启动, Release中对应的是IPCameraMgr.Release
+            IPCameraMgr = new IPCameraMgr();
+            IPCameraMgr.Initialize(null);
+            IPCameraMgr.MediaDataReceived += IPCameraMgr_MediaDataReceived;
+            IPCameraTreeViewModel = new TreeViewModel();
             DataAccessor = new TalvaVoDataAccessor();
             code = DataAccessor.Initialize(userToken, AppCfg.ReceiveTimeout);
             if (code != 0)

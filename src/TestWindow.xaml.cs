@@ -49,7 +49,7 @@ namespace VideoClient
         /// </summary>
         void ViewportLayoutUserControl_ViewportButtonCloseClick(ViewportUserControl viewport)
         {
-            if (viewport.DataSource.Type == ViewportDataSourceTypeEnum.VideoData)
+            if (viewport.DataSource.Type == DataSourceTypeEnum.Video)
             {
                 var source = viewport.DataSource as VideoDataSource;
 
@@ -271,13 +271,17 @@ namespace VideoClient
                 {
                     DeviceID = ipCamera.ID,
                 };
+                ShowMessage(GetMessage(AppContext.Context.IPCameraMgr.StartRecord(param)));
             }
         }
 
         private void ButtonStopRecord_Click(object sender, RoutedEventArgs e)
         {
             IPCameraViewModel ipCamera;
-            DeviceListUserControl.TryGetSelectedDevice(out ipCamera);
+            if (DeviceListUserControl.TryGetSelectedDevice(out ipCamera))
+            {
+                ShowMessage(GetMessage(AppContext.Context.IPCameraMgr.StopRecord(ipCamera.ID)));
+            }
         }
 
         /// <summary>

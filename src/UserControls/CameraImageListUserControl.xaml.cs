@@ -134,6 +134,12 @@ namespace VideoClient.UserControls
 
         private void ListBoxItemPlayList_PreviewMouseLeftButtonDown(object sender, MouseButtonEventArgs e)
         {
+            // Starts dragging the camera under the mouse; a pane that takes the drop opens it.
+            ListBoxItem item = sender as ListBoxItem;
+            if (item != null && item.DataContext is IPCameraViewModel)
+            {
+                System.Windows.DragDrop.DoDragDrop(item, item.DataContext, DragDropEffects.Move);
+            }
         }
 
         private void ListBoxVideoList_Drop(object sender, DragEventArgs e)

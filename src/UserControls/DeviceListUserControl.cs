@@ -1,7 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using Client.UI.Events;
 using VideoClient.Properties;
 using VideoClient.ViewModels;
 

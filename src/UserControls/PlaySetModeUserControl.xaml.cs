@@ -48,6 +48,7 @@ namespace VideoClient.UserControls
 			switch (layoutMode)
 			{
 				case LayoutModeEnum.Single:
+					RadioButtonOne.IsChecked = true;
 					break;
 				case LayoutModeEnum.Double:
 					RadioButtonTwo.IsChecked = true;

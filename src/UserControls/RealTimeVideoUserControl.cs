@@ -3,16 +3,15 @@ using System.Linq;
 
 namespace VideoClient.UserControls
 {
-    using System;
     using System.Windows.Forms;
     using log4net;
     using Utility;
 
     using Interop;
 
-    using VideoClient.Interop.InteropConstants;
+    using static VideoClient.Interop.InteropConstants;
     using VideoClient.Utils;
-    using VideoClient.Tutk;
+    using VideoClient.ViewModels.Enumeration;
     using VideoClient.ViewModels;
     using VideoClient.UserControls.Viewport;
 
@@ -81,7 +80,7 @@ namespace VideoClient.UserControls
                 return;
             }
 
-            if (selectedViewport.DataSource == null || selectedViewport.DataSource.Type != ViewportFillerType.Video)
+            if (selectedViewport.DataSource == null || selectedViewport.DataSource.Type != DataSourceTypeEnum.Video)
             {
                 return;
             }
@@ -97,7 +96,7 @@ namespace VideoClient.UserControls
             }
 
             int ret = AppContext.Context.DevicePTZControl(deviceVM, ptzCommand);
-            if (ret != (int)ErrorCode.ERR_SUCCESS)
+            if (ret != AppConstants.CODE_SUCCESS)
             {
                 logger.WarnFormat("PTZControl失败, code = {0}", ret);
                 MsgBox.Info("云台控制失败");
@@ -111,14 +110,14 @@ namespace VideoClient.UserControls
 
         private void DeviceListUserControl_TreeViewItemDeviceMouseDoubleClick(object sender, IPCameraViewModel selectedDevice)
         {
-            // With VideoStatus UnVideo nothing is opened; the first viewport already showing this
+            // With VideoStatus Opened nothing is opened again; the first viewport already showing this
             // device is selected, and if none shows it nothing happens.
-            if (selectedDevice.VideoStatus == (int)EnumVideoStatus.UnVideo)
+            if (selectedDevice.VideoStatus == VideoStatusEnum.Opened)
             {
                 var viewports = this.ViewportLayoutUserControl.ViewportList;
                 foreach (var viewport in viewports)
                 {
-                    if (viewport.DataSource != null && viewport.DataSource.Type == ViewportFillerType.Video
+                    if (viewport.DataSource != null && viewport.DataSource.Type == DataSourceTypeEnum.Video
                         && (viewport.DataSource as VideoDataSource).DeviceID == selectedDevice.ID)
                     {
                         this.ViewportLayoutUserControl.SelectViewport(viewport);
@@ -138,7 +137,7 @@ namespace VideoClient.UserControls
 
                 // An Opened viewport is assumed to have a DataSource. Its current device is logged
                 // out before the viewport is reused.
-                if (currentViewport.Status == ViewportStatusEnum.Opened && currentViewport.DataSource.Type == ViewportFillerType.Video)
+                if (currentViewport.Status == ViewportStatusEnum.Opened && currentViewport.DataSource.Type == DataSourceTypeEnum.Video)
                 {
                     this.CloseVideo(currentViewport);
                 }
@@ -148,7 +147,7 @@ namespace VideoClient.UserControls
                 // The viewport is opened before login so that later failures have a place to show
                 // their message.
                 int ret = currentViewport.Open(datasource);
-                if (ret != (int)ErrorCode.ERR_SUCCESS)
+                if (ret != AppConstants.CODE_SUCCESS)
                 {
                     logger.WarnFormat("打开Viewport失败, code = {0}", ret);
                     return;
@@ -161,7 +160,8 @@ namespace VideoClient.UserControls
                         try
                         {
                             selectedDevice.LastUpdate = System.DateTime.Now;
-                            string box_password = "";
+                            var connectionPassword = AppContext.Context.DataAccessor.GetConnectionPassword(selectedDevice.ID);
+                            string box_password = connectionPassword == null ? "" : connectionPassword.Password;
                             if (string.IsNullOrEmpty(box_password))
                             {
                                 logger.WarnFormat("获取Tutk密码失败");
@@ -172,12 +172,13 @@ namespace VideoClient.UserControls
                             }
 
                             selectedDevice.Password = box_password;
+                            selectedDevice.cszUID = connectionPassword.P2PID;
 
                             // first step, login device by TUTK protocol
                             int retLoginDevice = AppContext.Context.LoginDevice(selectedDevice);
 
 
-                            if (retLoginDevice != (int)ErrorCode.ERR_SUCCESS)
+                            if (retLoginDevice != AppConstants.CODE_SUCCESS)
                             {
                                 this.Invoke(new Action(() =>
                                     {
@@ -195,7 +196,7 @@ namespace VideoClient.UserControls
                             this.Invoke(new Action(() =>
                                 {
                                     retOpenVide = AppContext.Context.DeviceOpenVideo(selectedDevice, currentViewport.GetVideoHandle());
-                                    if (retOpenVide != (int)ErrorCode.ERR_SUCCESS)
+                                    if (retOpenVide != AppConstants.CODE_SUCCESS)
                                     {
                                         currentViewport.SetErrorMessage(AppConstants.GetMessage(retOpenVide), retOpenVide);
                                     }
@@ -206,7 +207,7 @@ namespace VideoClient.UserControls
 
                                 }));
 
-                            if (retOpenVide != (int)ErrorCode.ERR_SUCCESS)
+                            if (retOpenVide != AppConstants.CODE_SUCCESS)
                             {
                                 return;
                             }
@@ -214,7 +215,7 @@ namespace VideoClient.UserControls
                             // thrid step, open audio from device by TUTK protocol
                             int retOpenAudio = AppContext.Context.DeviceOpenAudio(selectedDevice);
                             // Audio is only attempted once video has opened.
-                            if (retOpenAudio != (int)ErrorCode.ERR_SUCCESS)
+                            if (retOpenAudio != AppConstants.CODE_SUCCESS)
                             {
                                 this.Invoke(new Action(() =>
                                     {
@@ -238,7 +239,7 @@ namespace VideoClient.UserControls
         private void ViewportLayoutUserControl_ViewportButtonCloseClick(ViewportUserControl viewport)
         {
             // Close on a non-video viewport does nothing here; DataSource must not be null.
-            if (viewport.DataSource.Type == ViewportFillerType.Video)
+            if (viewport.DataSource.Type == DataSourceTypeEnum.Video)
             {
                 this.CloseVideo(viewport);
             }

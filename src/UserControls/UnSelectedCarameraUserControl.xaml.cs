@@ -3,7 +3,6 @@ using System.Windows;
 using System.Windows.Input;
 using VideoClient.DragDrop;
 using VideoClient.ViewModels;
-using VideoClient.Views;
 
 namespace VideoClient.UserControls
 {

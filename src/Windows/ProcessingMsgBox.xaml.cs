@@ -13,6 +13,8 @@ namespace VideoClient.Windows
         public ProcessingMsgBox()
         {
             InitializeComponent();
+            PreviewKeyDown += OnPreviewKeyDown;
+            PreviewKeyUp += OnPreviewKeyUp;
         }
 
         /// <summary>

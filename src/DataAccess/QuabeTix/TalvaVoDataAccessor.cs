@@ -644,6 +644,7 @@ namespace VideoClient.DataAccess.QuabeTix
                             new IPCameraViewModel()
                             {
                                 ID = TrimEndSymbol(System.Text.Encoding.Default.GetString(deviceBuffer.UID)),
+                                cszUID = TrimEndSymbol(System.Text.Encoding.Default.GetString(deviceBuffer.UID)),
                                 Name = TrimEndSymbol(System.Text.Encoding.Default.GetString(deviceBuffer.DeviceName)),
                                 IP = TrimEndSymbol(System.Text.Encoding.Default.GetString(deviceBuffer.IP)),
                                 Port = deviceBuffer.port

@@ -449,7 +449,7 @@ namespace VideoClient.UserControls.Viewport
             tableLayoutPanel1.RowStyles[0].Height = 0;
             LabelErrorMessage.Text = null;
             // Stop is called only while the animation is running.
-            if (frameAnimationUserControl.Status == FrameAnimationStatusEnum.Started)
+            if (frameAnimationUserControl.Status == FrameAnimationUserControl.AnimationStatusEnum.Started)
             {
                 frameAnimationUserControl.Stop();
             }
