@@ -99,6 +99,7 @@ namespace VideoClient
                 code = InteropConstants.VideoPlayerTutk_Init(InteropConstants.PlayerOSInitType.OS_Windows7);
                 if (code != 0)
                 {
+                    loadingTimer.Stop();
                     logger.ErrorFormat("初始化失败, InteropConstants.VideoPlayerTutk_Init失败, IOTCCode = {0}", code);
                     return -1;
                 }
@@ -121,6 +122,7 @@ namespace VideoClient
             code = DataAccessor.Initialize(userToken, AppCfg.ReceiveTimeout);
             if (code != 0)
             {
+                loadingTimer.Stop();
                 logger.WarnFormat("初始化数据访问器失败, code = {0}", code);
                 return -1;
             }

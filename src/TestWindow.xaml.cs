@@ -392,7 +392,10 @@ namespace VideoClient
                 ConnectTimeout = 20000,
                 RecvBufferSize = 2048,
                 ReceiveTimeout = 3000,
-                KeepAliveInterval = 1000
+                KeepAliveInterval = 1000,
+                cszUID = ipCamera.cszUID,
+                Account = ipCamera.Account,
+                Password = ipCamera.Password
             });
         }
 
