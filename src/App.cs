@@ -25,6 +25,18 @@ namespace VideoClient
             AppDomain.CurrentDomain.UnhandledException += new UnhandledExceptionEventHandler(CurrentDomain_UnhandledException); //工作者县城这个异常
 
         }
+        /// <summary>
+        /// 参数test打开相机SDK测试窗口, 不经过登录
+        /// </summary>
+        protected override void OnStartup(StartupEventArgs e)
+        {
+            if (e.Args.Length > 0 && e.Args[0] == "test")
+            {
+                StartupUri = new Uri("TestWindow.xaml", UriKind.Relative);
+            }
+            base.OnStartup(e);
+        }
+
         void Current_DispatcherUnhandledException(object sender, System.Windows.Threading.DispatcherUnhandledExceptionEventArgs e)
         {
             logger.ErrorFormat("app界面退出，异常信息为：{0}", e.Exception.Message);

@@ -1,6 +1,7 @@
 using System;
 using System.ComponentModel;
 using System.Windows;
+using System.Windows.Controls;
 using JalmeBex.Utility.Misc;
 using log4net;
 using VideoClient.Configs;
@@ -28,6 +29,11 @@ namespace VideoClient
         /// </summary>
         private RealTimeVideoPlayUserControl realTimeVideoPlayUserControl;
 
+        /// <summary>
+        /// 设备管理(设备树和云台), 与实时预览同时创建
+        /// </summary>
+        private RealTimeVideoUserControl realTimeVideoUserControl;
+
         public MainWindow()
         {
             InitializeComponent();
@@ -48,6 +54,7 @@ namespace VideoClient
             }
 
             WelcomeUserControl.ButtonLogin.Click += ButtonLogin_Click;
+            MainMenuUserControl.ListBoxMenuList.SelectionChanged += ListBoxMenuList_SelectionChanged;
             AppContext.Context.InitComplete += AppContext_InitComplete;
         }
 
@@ -86,9 +93,26 @@ namespace VideoClient
             {
                 realTimeVideoPlayUserControl = new RealTimeVideoPlayUserControl();
                 WindowsFormsHostRealTimeVideo.Child = realTimeVideoPlayUserControl;
+                realTimeVideoUserControl = new RealTimeVideoUserControl();
+                WindowsFormsHostDeviceManager.Child = realTimeVideoUserControl;
+                AppContext.Context.LoadIPCameraTreeViewModelAsync();
                 WelcomeUserControl.Visibility = Visibility.Collapsed;
                 WindowsFormsHostRealTimeVideo.Visibility = Visibility.Visible;
             }));
+        }
+
+        /// <summary>
+        /// 菜单第一项是实时预览, 第二项是设备管理; 登录完成前不切换
+        /// </summary>
+        private void ListBoxMenuList_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            if (realTimeVideoPlayUserControl == null)
+            {
+                return;
+            }
+            bool deviceManager = MainMenuUserControl.ListBoxMenuList.SelectedIndex == 1;
+            WindowsFormsHostRealTimeVideo.Visibility = deviceManager ? Visibility.Collapsed : Visibility.Visible;
+            WindowsFormsHostDeviceManager.Visibility = deviceManager ? Visibility.Visible : Visibility.Collapsed;
         }
 
         private void Window_Closing(object sender, CancelEventArgs e)

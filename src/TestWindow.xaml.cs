@@ -41,6 +41,7 @@ namespace VideoClient
         {
             InitializeComponent();
             ViewportLayoutUserControl.ViewportButtonCloseClick += ViewportLayoutUserControl_ViewportButtonCloseClick;
+            ViewportLayoutUserControl.SetLayoutMode(LayoutModeEnum.Nine);
         }
 
         /// <summary>

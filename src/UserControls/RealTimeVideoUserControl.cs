@@ -200,6 +200,10 @@ namespace VideoClient.UserControls
                                     {
                                         currentViewport.SetErrorMessage(AppConstants.GetMessage(retOpenVide), retOpenVide);
                                     }
+                                    else
+                                    {
+                                        currentViewport.Status = ViewportStatusEnum.Opened;
+                                    }
 
                                     VideoFiller videoFiller = currentViewport.Filler as VideoFiller;
                                     // Called even when opening the video failed.
