@@ -18,6 +18,7 @@ namespace VideoClient.DragDrop
         public DropInfo(object sender, DragEventArgs e)
         {
             this.DragEventArgs = e;
+            this.VisualTargetOrientation = Orientation.Vertical;
             // A dragged camera is handed on as itself; any other drag (files, text) keeps the
             // IDataObject, which handlers read through DragEventArgs.
             this.Data = e.Data.GetDataPresent(typeof(IPCameraViewModel))
@@ -93,24 +94,10 @@ namespace VideoClient.DragDrop
             this.Data = data;
         }
 
-        // The fields hold no WPF type (object and int instead), so MyPanel can build a DropInfo
-        // where WPF cannot load (Mono); the typed properties convert.
-        private object dragEventArgs;
-        private int effects;
-        private object visualTarget;
-        private object visualTargetItem;
-        // Orientation's default value is Horizontal; lists stack vertically unless their panel
-        // says otherwise. The constant compiles to 1, touching no WPF type.
-        private int visualTargetOrientation = (int)Orientation.Vertical;
-
         /// <summary>
         /// The WPF drag event; null for a WinForms drop.
         /// </summary>
-        public DragEventArgs DragEventArgs
-        {
-            get { return (DragEventArgs)dragEventArgs; }
-            private set { dragEventArgs = value; }
-        }
+        public DragEventArgs DragEventArgs { get; private set; }
 
         /// <summary>
         /// The dragged IPCameraViewModel, or the drag's IDataObject for any other drag.
@@ -120,11 +107,7 @@ namespace VideoClient.DragDrop
         /// <summary>
         /// Set by IDropHandler.OnDragOver; None (the default) refuses the drop.
         /// </summary>
-        public DragDropEffects Effects
-        {
-            get { return (DragDropEffects)effects; }
-            set { effects = (int)value; }
-        }
+        public DragDropEffects Effects { get; set; }
 
         /// <summary>
         /// Adorner type (see DropTargetAdorners) to show over the target; null shows none.
@@ -134,20 +117,12 @@ namespace VideoClient.DragDrop
         /// <summary>
         /// The target: the ItemsControl under the pointer, or the sender when there is none.
         /// </summary>
-        public UIElement VisualTarget
-        {
-            get { return (UIElement)visualTarget; }
-            private set { visualTarget = value; }
-        }
+        public UIElement VisualTarget { get; private set; }
 
         /// <summary>
         /// The item container under the pointer; null when not over an item.
         /// </summary>
-        public UIElement VisualTargetItem
-        {
-            get { return (UIElement)visualTargetItem; }
-            private set { visualTargetItem = value; }
-        }
+        public UIElement VisualTargetItem { get; private set; }
 
         /// <summary>
         /// Insertion index in the items of the ItemsControl owning VisualTargetItem; Items.Count
@@ -158,11 +133,7 @@ namespace VideoClient.DragDrop
         /// <summary>
         /// Orientation of the items panel; Vertical unless the panel says otherwise.
         /// </summary>
-        public Orientation VisualTargetOrientation
-        {
-            get { return (Orientation)visualTargetOrientation; }
-            private set { visualTargetOrientation = (int)value; }
-        }
+        public Orientation VisualTargetOrientation { get; private set; }
 
         private static Orientation GetOrientation(Panel panel)
         {
