@@ -646,7 +646,8 @@ namespace VideoClient
                             if (dev == null)
                             {
                                 item.CameraImage = GetIPCameraImage(item.ID);
-                                IPCameraList.Add(item);
+                                // The list is bound in the UI, so it is changed on the dispatcher thread.
+                                Dispatcher.Invoke(new Action(() => IPCameraList.Add(item)));
                             }
                             else
                             {

@@ -135,10 +135,14 @@ namespace VideoClient.UserControls
         private void ListBoxItemPlayList_PreviewMouseLeftButtonDown(object sender, MouseButtonEventArgs e)
         {
             // Starts dragging the camera under the mouse; a pane that takes the drop opens it.
+            // WPF targets read the camera itself, the WinForms video pane its ID as text.
             ListBoxItem item = sender as ListBoxItem;
-            if (item != null && item.DataContext is IPCameraViewModel)
+            IPCameraViewModel ipCamera = item == null ? null : item.DataContext as IPCameraViewModel;
+            if (ipCamera != null)
             {
-                System.Windows.DragDrop.DoDragDrop(item, item.DataContext, DragDropEffects.Move);
+                DataObject data = new DataObject(ipCamera);
+                data.SetText(ipCamera.ID);
+                System.Windows.DragDrop.DoDragDrop(item, data, DragDropEffects.Move);
             }
         }
 

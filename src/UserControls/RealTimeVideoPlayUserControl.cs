@@ -454,9 +454,8 @@ namespace VideoClient.UserControls
                 setInfo.LayoutMode = 2;
                 logger.Error("加载Seting.data异常", ex);
                 // A file that cannot be read is deleted, so the next start falls back to the
-                // default layout. No panes are reopened this time.
+                // default layout. This time the Quad layout is applied and no panes are reopened.
                 File.Delete(settingFilePath);
-                return;
             }
             //设置“摄像头列表”面板显示
             LayoutModeEnum layouteModel = (LayoutModeEnum)setInfo.LayoutMode;

@@ -19,9 +19,9 @@ namespace VideoClient.UserControls.Viewport
         {
             base.OnDragEnter(drgevent);
 
-            // Only a camera is accepted; WinForms keeps this effect for the following DragOver
-            // events.
-            if (drgevent.Data.GetDataPresent(typeof(IPCameraViewModel)))
+            // Only a camera is accepted: the camera list (WPF) hands its ID on as text, the only
+            // part WinForms can read. WinForms keeps this effect for the following DragOver events.
+            if (drgevent.Data.GetDataPresent(DataFormats.Text))
             {
                 drgevent.Effect = DragDropEffects.Move;
             }
@@ -35,8 +35,8 @@ namespace VideoClient.UserControls.Viewport
         {
             base.OnDragDrop(drgevent);
 
-            IPCameraViewModel ipCamera = drgevent.Data.GetData(typeof(IPCameraViewModel)) as IPCameraViewModel;
-            if (ipCamera != null && DropAction != null)
+            IPCameraViewModel ipCamera;
+            if (AppContext.Context.GetIPCameraViewModelByID(drgevent.Data.GetData(DataFormats.Text) as string, out ipCamera) && DropAction != null)
             {
                 DropAction(new DropInfo(ipCamera));
             }

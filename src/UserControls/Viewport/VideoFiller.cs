@@ -108,8 +108,6 @@ namespace VideoClient.UserControls.Viewport
 
         /// <summary>
         /// 按视频流的宽高比把视频面板缩放到控件中并居中；视频大小未知时铺满。
-        /// The AppConfig VideoScale setting is not applied here: AppContext is not reachable from
-        /// this control, so the stream's own ratio is kept (as VideoScaleEnum.Auto).
         /// </summary>
         public void SetVideoPanelResize()
         {
@@ -216,11 +214,11 @@ namespace VideoClient.UserControls.Viewport
         }
 
         /// <summary>
-        /// 拖入摄像头：只接受IPCameraViewModel
+        /// 拖入摄像头：摄像头列表(WPF)拖出的数据里以文本带着摄像头ID，WinForms只能读这部分
         /// </summary>
         private void VideoFiller_DragEnter(object sender, DragEventArgs e)
         {
-            if (e.Data.GetDataPresent(typeof(IPCameraViewModel)))
+            if (e.Data.GetDataPresent(DataFormats.Text))
             {
                 e.Effect = DragDropEffects.Move;
             }
@@ -232,8 +230,8 @@ namespace VideoClient.UserControls.Viewport
 
         private void VideoFiller_DragDrop(object sender, DragEventArgs e)
         {
-            IPCameraViewModel ipCamera = e.Data.GetData(typeof(IPCameraViewModel)) as IPCameraViewModel;
-            if (ipCamera != null && DropAction != null)
+            IPCameraViewModel ipCamera;
+            if (AppContext.Context.GetIPCameraViewModelByID(e.Data.GetData(DataFormats.Text) as string, out ipCamera) && DropAction != null)
             {
                 DropAction(ipCamera);
             }
