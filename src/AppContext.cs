@@ -128,8 +128,8 @@ namespace VideoClient
             }
 
             IPCameraList.Clear();
-            // With an empty token no devices are loaded, InitComplete is never raised, and 0 is
-            // still returned.
+            // With an empty token (TestWindow) no devices are loaded, InitComplete is never raised,
+            // no wait box is shown, and 0 is still returned.
             if (!String.IsNullOrEmpty(userToken))
             {
                 Task.Factory.StartNew(() =>
@@ -182,6 +182,10 @@ namespace VideoClient
                         logger.ErrorFormat("加载摄像头列表异常，异常信息:{0}", ex);
                     }
                 });
+            }
+            else
+            {
+                loadingTimer.Stop();
             }
 
             return 0;
