@@ -29,11 +29,6 @@ namespace VideoClient
         /// </summary>
         private RealTimeVideoPlayUserControl realTimeVideoPlayUserControl;
 
-        /// <summary>
-        /// 设备管理(设备树和云台), 与实时预览同时创建
-        /// </summary>
-        private RealTimeVideoUserControl realTimeVideoUserControl;
-
         public MainWindow()
         {
             InitializeComponent();
@@ -93,8 +88,8 @@ namespace VideoClient
             {
                 realTimeVideoPlayUserControl = new RealTimeVideoPlayUserControl();
                 WindowsFormsHostRealTimeVideo.Child = realTimeVideoPlayUserControl;
-                realTimeVideoUserControl = new RealTimeVideoUserControl();
-                WindowsFormsHostDeviceManager.Child = realTimeVideoUserControl;
+                // 设备管理(设备树和云台), 与实时预览同时创建
+                WindowsFormsHostDeviceManager.Child = new RealTimeVideoUserControl();
                 AppContext.Context.LoadIPCameraTreeViewModelAsync();
                 WelcomeUserControl.Visibility = Visibility.Collapsed;
                 WindowsFormsHostRealTimeVideo.Visibility = Visibility.Visible;
