@@ -143,8 +143,14 @@ namespace VideoClient
                         }
 
                         var deviceList = DataAccessor.GetAllDevices();
-                        loadingTimer.Stop();
-                        loadingTimer.Tick -= loadingTimer_Tick;
+                        // The WinForms timer belongs to the UI thread, so it is stopped there: a tick
+                        // still queued then finds no handler, and a tick already running has set
+                        // processingMsgBox before this runs.
+                        Dispatcher.Invoke(new Action(() =>
+                        {
+                            loadingTimer.Stop();
+                            loadingTimer.Tick -= loadingTimer_Tick;
+                        }));
                         // This does nothing if the timer never fired, since processingMsgBox is
                         // still null. The timer is stopped just before, so the box cannot appear
                         // afterwards.
@@ -180,6 +186,12 @@ namespace VideoClient
                     catch (Exception ex)
                     {
                         logger.ErrorFormat("加载摄像头列表异常，异常信息:{0}", ex);
+                        // As with a null list: the wait box goes and the caller still gets
+                        // InitComplete.
+                        Dispatcher.Invoke(new Action(() => loadingTimer.Stop()));
+                        CloseProgressWindow();
+                        if (InitComplete != null)
+                            InitComplete(this);
                     }
                 });
             }
