@@ -611,7 +611,6 @@ namespace VideoClient
             int code = InteropConstants.VideoPlayerTutk_PTZAction(parameter.PIMIhandle, ptzCommand, 0);
             if (code != 0)
             {
-                parameter.AudioStatus = AudioStatusEnum.Opened;
                 logger.ErrorFormat("云台控制失败, 云台控制失败, code:{0}, id:{1}, name:{2}", code, parameter.ID, parameter.Name);
                 return code;
             }
