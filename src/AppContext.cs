@@ -687,7 +687,9 @@ namespace VideoClient
                 {
                     logger.InfoFormat("定时刷新加载打开摄像头图片-开始, 当前时间为：{0}",
                                           DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss:fff"));
-                    foreach (var ipCamera in IPCameraList)
+                    // A copy taken on the dispatcher, where RefreshDeviceList adds new cameras, so an
+                    // add during the captures cannot break this loop.
+                    foreach (var ipCamera in Dispatcher.Invoke(() => IPCameraList.ToList()))
                     {
                         // Only cameras with open video are captured. The try around each one keeps
                         // a failed capture from stopping the rest.
