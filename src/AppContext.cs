@@ -648,6 +648,7 @@ namespace VideoClient
                         {
                             logger.ErrorFormat("定时刷新时加载摄像头列表异常，获取时间:{0}",
                                 DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss:fff"));
+                            return;
                         }
 
                         foreach (var item in deviceList)
