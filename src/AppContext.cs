@@ -267,7 +267,11 @@ namespace VideoClient
                 return 0;
             }
 
-            OpenIPCameraChannelIfClosed(dev);
+            if (!OpenIPCameraChannelIfClosed(dev))
+            {
+                return 5123;
+            }
+
             int code = IPCameraMgr.OpenVideo(parameter);
             if (code == 0)
             {
