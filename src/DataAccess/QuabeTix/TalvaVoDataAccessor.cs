@@ -357,10 +357,10 @@ namespace VideoClient.DataAccess.QuabeTix
         public string GetCurrentIP()
         {
             TalvaVoResponse<IPInfo> response = new TalvaVoResponse<IPInfo>();
-            if (TryRequest("https://api.camservice.example/service/desktop/ip", out response))
+            if (TryRequest("https://api.camservice.example/service/desktop/ip", out response) && response.Result != null)
                 return response.Result.IP;
 
-            // "" means the request failed.
+            // "" means the request failed or the reply held no result.
             return "";
         }
 
@@ -482,7 +482,7 @@ namespace VideoClient.DataAccess.QuabeTix
             TalvaVoResponse<UserTokenInfo> response = new TalvaVoResponse<UserTokenInfo>();
             if (TryRequest("https://api.camservice.example/service/desktop/refreshtoken", out response))
             {
-                if (String.IsNullOrEmpty(response.Result.Token))
+                if (response.Result == null || String.IsNullOrEmpty(response.Result.Token))
                 {
                     logger.ErrorFormat("刷新token失败，token为空");
                     return false;
