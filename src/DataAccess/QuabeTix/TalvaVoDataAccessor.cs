@@ -184,8 +184,8 @@ namespace VideoClient.DataAccess.QuabeTix
         /// <returns></returns>
         private bool TryRequest<T>(string url, out TalvaVoResponse<T> miResponse, int timeOut)
         {
-            // Unlike the other overloads, this one catches every exception. The body is read into
-            // a buffer sized from ContentLength.
+            // Unlike the other overloads, this one catches every exception. The body is read to
+            // its end, so a chunked reply or a short read loses nothing.
             miResponse = null;
             try
             {
@@ -195,8 +195,9 @@ namespace VideoClient.DataAccess.QuabeTix
 
                 using (Stream responseStream = response.GetResponseStream())
                 {
-                    Byte[] buffer = new Byte[response.ContentLength];
-                    responseStream.Read(buffer, 0, buffer.Length);
+                    MemoryStream memory = new MemoryStream();
+                    responseStream.CopyTo(memory);
+                    Byte[] buffer = memory.ToArray();
    
                     string responseJson = Encoding.UTF8.GetString(buffer);
                     miResponse = ClientUtils.JsonToObject<TalvaVoResponse<T>>(responseJson);
@@ -403,8 +404,9 @@ namespace VideoClient.DataAccess.QuabeTix
                     logger.ErrorFormat("Respons信息为：{0}", we.Response.Headers.ToString());
                 }
             }
-            catch
+            catch (Exception ex)
             {
+                logger.Error("http获取设备状态异常, Url = " + url, ex);
             }
             return false;
         }
@@ -578,7 +580,7 @@ namespace VideoClient.DataAccess.QuabeTix
                 return false;
             }
 
-            if (miResponse.Result.Result == null)
+            if (miResponse.Result.Result == null || miResponse.Result.Result.Length == 0)
             {
                 //服务器异常会返回这个，也认为是在线状态
                 return true;
