@@ -82,10 +82,9 @@ namespace VideoClient.Utils
             try
             {
                 // 读取嵌入的资源
-                using (Stream resourceStream = Assembly.GetExecutingAssembly().GetManifestResourceStream(resourceName))
-                {
-                    result = Image.FromStream(resourceStream);
-                }
+                // GDI+ reads the stream for as long as the image lives, so it stays open here.
+                Stream resourceStream = Assembly.GetExecutingAssembly().GetManifestResourceStream(resourceName);
+                result = Image.FromStream(resourceStream);
 
                 return true;
             }
