@@ -65,7 +65,6 @@ namespace VideoClient.Utils
         /// </summary>
         private static bool RunCmd()
         {
-            string fileName = Path.Combine(AppDomain.CurrentDomain.SetupInformation.ApplicationBase, AppDomain.CurrentDomain.SetupInformation.ApplicationName);
             string cmd = "lodctr /r";
 
             bool bret = false;
@@ -84,7 +83,7 @@ namespace VideoClient.Utils
                     string command;
                     // The trailing "&exit" closes cmd after the command, without which WaitForExit
                     // below would not return.
-                    command = string.Format("\"{0}\" {1} {2}", fileName, cmd, "&exit");
+                    command = string.Format("{0} {1}", cmd, "&exit");
                     p.StandardInput.WriteLine(command);
                     p.StandardInput.AutoFlush = true;
 
