@@ -113,9 +113,10 @@ namespace VideoClient.Utils
 
             // Only the first processor object that yields all properties is reported; a null
             // property throws, is swallowed, and the next object is tried.
-            ManagementObjectSearcher searcherCPU = new ManagementObjectSearcher("root\\CIMV2", "SELECT * FROM Win32_Processor");
+            using ManagementObjectSearcher searcherCPU = new ManagementObjectSearcher("root\\CIMV2", "SELECT * FROM Win32_Processor");
+            using ManagementObjectCollection cpus = searcherCPU.Get();
 
-            foreach (ManagementObject ob in searcherCPU.Get())
+            foreach (ManagementObject ob in cpus)
             {
                 try
                 {
@@ -243,6 +244,8 @@ namespace VideoClient.Utils
                 totalPhysicalMemory = totalPhysicalMemory + Convert.ToInt64(mbo["Capacity"]);
                 ++memNums;
             }
+            moc.Dispose();
+            mos.Dispose();
 
             memInfoBuilder.Append("总物理内存:");
             memInfoBuilder.Append(totalPhysicalMemory / 1024 / 1024);
@@ -261,6 +264,8 @@ namespace VideoClient.Utils
                 AvailableMBytes= AvailableMBytes+Convert.ToInt64(mbo.Properties["AvailableMBytes"].Value);
                 
             }
+            moc.Dispose();
+            mos.Dispose();
             memInfoBuilder.Append(AvailableMBytes);
             memInfoBuilder.Append("MB;");
             // Example: 2048 available of 8192 MB prints "25.00%可用". With no memory modules
