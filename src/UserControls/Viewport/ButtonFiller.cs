@@ -12,6 +12,11 @@ namespace VideoClient.UserControls.Viewport
         public event Action<object> ButtonCloseClick;
         public event Action<object> Loaded;
         protected bool isVisible = false;
+        /// <summary>
+        /// A button's MouseClick always carries one click, so a double click is two clicks within
+        /// the system double-click time.
+        /// </summary>
+        private DateTime lastClickTime = DateTime.MinValue;
 
         public event Action<IPCameraViewModel> DropAction;
 
@@ -59,7 +64,9 @@ namespace VideoClient.UserControls.Viewport
 
         private void button1_MouseClick(object sender, MouseEventArgs e)
         {
-            if (e.Clicks == 2 && MouseLeftDoubleClick != null)
+            bool isDoubleClick = (DateTime.Now - lastClickTime).TotalMilliseconds <= SystemInformation.DoubleClickTime;
+            lastClickTime = isDoubleClick ? DateTime.MinValue : DateTime.Now;
+            if (isDoubleClick && MouseLeftDoubleClick != null)
             {
                 MouseLeftDoubleClick(this);
             }
