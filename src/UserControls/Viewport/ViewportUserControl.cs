@@ -645,21 +645,18 @@ namespace VideoClient.UserControls.Viewport
             //划线
             if (isSelected)
             {
-                Rectangle rect = new Rectangle(e.ClipRectangle.X, e.ClipRectangle.Y, e.ClipRectangle.Width - 1,
-                   e.ClipRectangle.Height - 1);
+                Rectangle rect = new Rectangle(ClientRectangle.X, ClientRectangle.Y, ClientRectangle.Width - 1,
+                   ClientRectangle.Height - 1);
 
                 e.Graphics.DrawRectangle(HightlightBorderPen, rect);
             }
             else
             {
-                Rectangle rect = new Rectangle(e.ClipRectangle.X, e.ClipRectangle.Y, e.ClipRectangle.Width - 1,
-                    e.ClipRectangle.Height - 1);
+                Rectangle rect = new Rectangle(ClientRectangle.X, ClientRectangle.Y, ClientRectangle.Width - 1,
+                    ClientRectangle.Height - 1);
 
                 e.Graphics.DrawRectangle(NormalBorderPen, rect);
             }
-
-
-            e.Graphics.Dispose();
         }
         #endregion
 
