@@ -164,7 +164,9 @@ namespace VideoClient.UserControls
 
         public void SelectViewport(ViewportUserControl vp)
         {
-            ViewportUserControl selectedVP = this.GetSelectedViewport();
+            // The flag is looked up on every view, hidden ones included: SetLayoutMode hides views
+            // before it moves the selection, and a hidden view must not keep its flag.
+            ViewportUserControl selectedVP = viewportList.FirstOrDefault(v => v.IsSelected);
             // Skipping the clear when vp is already the selected view keeps its flag from being
             // reset and then set again. vp must not be null.
             if (selectedVP != null && !ReferenceEquals(selectedVP, vp))
@@ -187,9 +189,7 @@ namespace VideoClient.UserControls
 
         public void MaxmizedViewport(ViewportUserControl vp)
         {
-            // SelectViewport must run before maxmizedViewport is set. Once the field is set,
-            // GetSelectedViewport returns vp itself, so the previously selected grid view would
-            // stay selected.
+            // vp takes the selection flag from the previously selected view.
             this.SelectViewport(vp);
             // The cell is read while vp is still a child of the panel.
             this.maxmizedViewportColumn = this.TableLayoutPanelViewportList.GetColumn(vp);
