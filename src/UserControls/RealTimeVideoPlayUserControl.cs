@@ -641,7 +641,10 @@ namespace VideoClient.UserControls
         {
             //可能最大化了摄像头
             IPCameraViewModel selected = AppContext.Context.IPCameraList.FirstOrDefault(c => c.PIMIhandle == pIMIhandle);
-            if (viewportLayoutUserControl.maxmizedViewport != null)
+            // The maximised pane is taken only for its own camera; the panes left in the grid still
+            // receive their cameras' callbacks through the loop below.
+            VideoDataSource maxmizedDataSource = viewportLayoutUserControl.maxmizedViewport == null ? null : viewportLayoutUserControl.maxmizedViewport.DataSource as VideoDataSource;
+            if (maxmizedDataSource != null && selected != null && maxmizedDataSource.DeviceID == selected.ID)
             {
                 return viewportLayoutUserControl.maxmizedViewport;
             }
