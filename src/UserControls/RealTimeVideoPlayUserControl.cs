@@ -314,7 +314,7 @@ namespace VideoClient.UserControls
             tlpCameraVideoList.SuspendLayout();
             //通过视频Viewport找到对应的摄像头对象
             VideoDataSource videDataSource = viewport.DataSource as VideoDataSource;
-            IPCameraViewModel selected = AppContext.Context.IPCameraList.FirstOrDefault(c => c.ID == videDataSource.DeviceID);
+            IPCameraViewModel selected = videDataSource == null ? null : AppContext.Context.IPCameraList.FirstOrDefault(c => c.ID == videDataSource.DeviceID);
 
             // A null here is handled as leaving full-screen. The full-screen time is logged, the
             // camera list returns, and audio is stopped.
@@ -332,7 +332,7 @@ namespace VideoClient.UserControls
             {
                 // The full-screen timer starts before the DataSource check below.
                 maxPlayTime = System.DateTime.Now;
-                maxPlayInfo = "设备ID：" + videDataSource.DeviceID + "设备名称：" + videDataSource.Name;
+                maxPlayInfo = videDataSource == null ? "" : "设备ID：" + videDataSource.DeviceID + "设备名称：" + videDataSource.Name;
 
                 //设置视频区域占满剩余空间
                 tlpCameraVideoList.RowStyles[0].SizeType = SizeType.Percent;
@@ -344,6 +344,7 @@ namespace VideoClient.UserControls
                 tlpCameraVideoList.RowStyles[1].Height = 50f;
                 if (viewport.DataSource == null)
                 {
+                    tlpCameraVideoList.ResumeLayout(true);
                     return;
                 }
                 panelPlaySetMode.Visible = false;
