@@ -123,6 +123,9 @@ namespace VideoClient.UserControls
             // pointer to it. Without a managed reference the garbage collector could reclaim the
             // delegate while the library still calls it.
             InteropConstants.VideoPlayerTutk_SetGlobalCb(videoPlayerTutkGlobalCallBack, 0, 0);
+            // The saved panes log in on pool threads that Invoke onto this control, which needs its
+            // window handle for that.
+            CreateHandle();
             //加载设置信息
             LoadSettingInfo();
         }
