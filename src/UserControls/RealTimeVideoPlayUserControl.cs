@@ -1008,10 +1008,14 @@ namespace VideoClient.UserControls
                         }
                     }
                     // Only the first attempt is timestamped. Retries and reconnects keep the
-                    // original start, so the logged open time covers every try.
-                    if (!dicOpenTime.Any(v => v.Key == selected.ID))
+                    // original start, so the logged open time covers every try. Panes open on
+                    // several pool threads at once, so the list is locked.
+                    lock (dicOpenTime)
                     {
-                        dicOpenTime.Add(new VideoInfo(selected.ID, System.DateTime.Now));
+                        if (!dicOpenTime.Any(v => v.Key == selected.ID))
+                        {
+                            dicOpenTime.Add(new VideoInfo(selected.ID, System.DateTime.Now));
+                        }
                     }
                     logger.InfoFormat(AppConstants.LOGUIACTIONLOG + "打开视频操作，设备ID：{0}, 设备名称：{1}", selected.ID, selected.Name);
                     //更新设备状态时间
@@ -1098,10 +1102,13 @@ namespace VideoClient.UserControls
         /// </summary>
         private void RemoveOpenTimeItem(string ipCameraID)
         {
-            IEnumerable<VideoInfo> i = dicOpenTime.Where(v => v.Key == ipCameraID);
-            if (i != null)
+            lock (dicOpenTime)
             {
-                dicOpenTime.Remove(i.FirstOrDefault());
+                IEnumerable<VideoInfo> i = dicOpenTime.Where(v => v.Key == ipCameraID);
+                if (i != null)
+                {
+                    dicOpenTime.Remove(i.FirstOrDefault());
+                }
             }
         }
         /// <summary>
@@ -1246,7 +1253,11 @@ namespace VideoClient.UserControls
                 {
                     return;
                 }
-                System.DateTime openStartTime = h.FirstOrDefault().Value;
+                System.DateTime openStartTime;
+                lock (dicOpenTime)
+                {
+                    openStartTime = h.FirstOrDefault().Value;
+                }
                 TimeSpan writeTime = System.DateTime.Now - openStartTime;
                 logger.InfoFormat(AppConstants.LOGUIACTIONLOG + "打开视频操作，设备ID：{0}, 设备名称：{1}, 打开设备用时：{2}", ipCamera.ID, ipCamera.Name, ClientUtils.GetTime(writeTime));
                 RemoveOpenTimeItem(ipCamera.ID);
