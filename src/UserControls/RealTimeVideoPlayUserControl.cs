@@ -1185,6 +1185,10 @@ namespace VideoClient.UserControls
                         //打开声音
 
                         ret = AppContext.Context.DeviceOpenAudio(ipCamera);
+                        if (ret != 0)
+                        {
+                            ipCamera.AudioStatus = AudioStatusEnum.Closed;
+                        }
                     }
                     else
                     {
