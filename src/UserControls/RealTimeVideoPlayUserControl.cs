@@ -106,6 +106,10 @@ namespace VideoClient.UserControls
             {
                 components.Dispose();
             }
+            if (disposing && refreshTimer != null)
+            {
+                refreshTimer.Dispose();
+            }
             base.Dispose(disposing);
         }
         #region "分区11111"
