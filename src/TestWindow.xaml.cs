@@ -130,10 +130,10 @@ namespace VideoClient
                 return;
             }
 
-            // 如果Viewport已经Open, 就先关闭.
-            if (viewport.Status == ViewportStatusEnum.Opened)
+            // 如果Viewport已经Open, 就先关闭, 连同原设备的视频和音频(本窗口打开的窗格停在Opening).
+            if (viewport.Status != ViewportStatusEnum.Closed)
             {
-                viewport.Close();
+                ViewportLayoutUserControl_ViewportButtonCloseClick(viewport);
             }
 
             VideoDataSource videoDataSouruce = new VideoDataSource()
