@@ -363,6 +363,7 @@ namespace VideoClient
             }
 
             AppContext.Context.CloseVideo(ipCamera);
+            AppContext.Context.CloseAudio(ipCamera);
 
             // The loop stops at the first pane showing this device. Any other pane showing the
             // same device stays open.
