@@ -112,7 +112,12 @@ namespace VideoClient
                     DeviceListUserControl.TreeViewIPCameraList.ItemsSource = IPCameraTreeViewModel.Roots;
                     ShowMessage("搜索设备列表成功");
                 }));
-            });
+            }).ContinueWith(t =>
+            {
+                // A failed query removes the placeholder and is shown instead of staying unobserved.
+                IPCameraTreeViewModel.Roots.Remove(TreeViewModel.VirtualRoot);
+                ShowMessage("搜索设备列表失败: {0}", t.Exception.InnerException.Message);
+            }, System.Threading.CancellationToken.None, TaskContinuationOptions.OnlyOnFaulted, TaskScheduler.FromCurrentSynchronizationContext());
         }
 
         private void ButtonOpenVideo_Click(object sender, RoutedEventArgs e)
