@@ -36,8 +36,8 @@ namespace VideoClient.UserControls
 
         private void Grid_MouseDown(object sender, MouseButtonEventArgs e)
         {
-            // Raised for any mouse button; the button pressed is not checked.
-            if (MouseLeftClick != null)
+            // Raised for the left button only.
+            if (e.ChangedButton == MouseButton.Left && MouseLeftClick != null)
             {
                 MouseLeftClick(this);
             }
