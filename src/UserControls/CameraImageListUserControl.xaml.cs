@@ -9,6 +9,8 @@ namespace VideoClient.UserControls
 {
     public partial class CameraImageListUserControl : UserControl, IDropHandler
     {
+        private static log4net.ILog logger = log4net.LogManager.GetLogger("CameraImageListUserControl");
+
         public CameraImageListUserControl()
         {
             InitializeComponent();
@@ -101,7 +103,8 @@ namespace VideoClient.UserControls
                 // Items that are not IPCameraViewModel reach subscribers as null.
                 NotifyOnCameraSelected(selectedItem as IPCameraViewModel);                 
             }
-            catch (Exception) {                
+            catch (Exception ex) {
+                logger.Error("打开选中的摄像头异常", ex);
             }
         }
 
