@@ -31,8 +31,8 @@ namespace VideoClient.IPCameraManager.IPCameraChannel
 
         private IPCameraChannelStatusEnum status = IPCameraChannelStatusEnum.Closed;
         private IPCameraChannelConfigTutk channelCfg;
-        private Thread recvVideoThread;
-        private Thread recvAudioThread;
+        private volatile Thread recvVideoThread;
+        private volatile Thread recvAudioThread;
         private Thread recvIOMsgThread;
         private IAVFrameHandler avFrameHandler;
 
@@ -65,6 +65,7 @@ namespace VideoClient.IPCameraManager.IPCameraChannel
         private IntPtr videoFrameInfoPtr = IntPtr.Zero;
         
         private IntPtr keepAliveDataPtr = IntPtr.Zero;
+        private readonly object keepAliveLock = new object();
 
         public event Action<object, IPCameraChannelStatusEnum> StatusChanged;
         public event Action<object, DataReceivedEventArgs> DataReceived;
@@ -284,14 +285,11 @@ namespace VideoClient.IPCameraManager.IPCameraChannel
             // 关闭接收视频数据线程
             if (this.recvVideoThread != null)
             {
-                try
-                {
-                    this.recvVideoThread.Abort();
-                }
-                catch (ThreadAbortException)
-                {
-                }
+                // The receive loop runs while this field is set; Join waits until it is out of the
+                // native receive call, so the buffers freed below are no longer written.
+                Thread recvThread = this.recvVideoThread;
                 this.recvVideoThread = null;
+                recvThread.Join();
             }
 
             if (avFrameHandler != null)
@@ -387,14 +385,11 @@ namespace VideoClient.IPCameraManager.IPCameraChannel
             // 关闭接收音频数据线程
             if (this.recvAudioThread != null)
             {
-                try
-                {
-                    this.recvAudioThread.Abort();
-                }
-                catch (ThreadAbortException)
-                {
-                }
+                // The receive loop runs while this field is set; Join waits until it is out of the
+                // native receive call, so the buffers freed below are no longer written.
+                Thread recvThread = this.recvAudioThread;
                 this.recvAudioThread = null;
+                recvThread.Join();
             }
 
             try
@@ -650,8 +645,8 @@ namespace VideoClient.IPCameraManager.IPCameraChannel
             // 启动保活计时器
             this.keepAliveDataPtr = Marshal.AllocHGlobal(channelCfg.RecvBufferSize);
             // Elapsed runs on a thread-pool thread, and with the default AutoReset it fires again
-            // every interval. A tick can start while the previous one is still blocked in the
-            // read.
+            // every interval. A tick that starts while the previous one is still blocked in the
+            // read returns at once.
             this.voiceCallKeepAliveTimer = new System.Timers.Timer();
             this.voiceCallKeepAliveTimer.Elapsed += new ElapsedEventHandler(VoiceCallKeepAliveTimer_Elapsed);
             this.voiceCallKeepAliveTimer.Interval = channelCfg.KeepAliveInterval;
@@ -716,8 +711,12 @@ namespace VideoClient.IPCameraManager.IPCameraChannel
             // so it is meaningful only between StartVoiceCall and StopVoiceCall.
             this.avChannelIDSendingAudioData = 0;
             
-            Marshal.FreeHGlobal(keepAliveDataPtr);
-            this.keepAliveDataPtr = IntPtr.Zero;
+            // Timer.Stop does not wait for a running tick; the tick's lock does.
+            lock (this.keepAliveLock)
+            {
+                Marshal.FreeHGlobal(keepAliveDataPtr);
+                this.keepAliveDataPtr = IntPtr.Zero;
+            }
 
             logger.Info("关闭和小白的通话成功");
             return (int)ConstantCodeEnum.NoError;
@@ -767,7 +766,7 @@ namespace VideoClient.IPCameraManager.IPCameraChannel
         {
             int avStreamChannel = (int)state;
 
-            while (true)
+            while (this.recvVideoThread != null)
             {
                 try
                 {
@@ -852,7 +851,7 @@ namespace VideoClient.IPCameraManager.IPCameraChannel
         {
             int avChannel = (int)state;
 
-            while (true)
+            while (this.recvAudioThread != null)
             {
                 try
                 {
@@ -1187,9 +1186,24 @@ namespace VideoClient.IPCameraManager.IPCameraChannel
         /// </summary>
         private void VoiceCallKeepAliveTimer_Elapsed(object sender, ElapsedEventArgs e)
         {
-            this.SendKeepAliveMessage();
-            this.lastCallingStatusUpdateTime = DateTime.Now;
-            this.ReceiveKeepAliveMessage();
+            // One tick at a time reads into the buffer, and none after StopVoiceCall freed it.
+            if (!Monitor.TryEnter(this.keepAliveLock))
+            {
+                return;
+            }
+            try
+            {
+                if (this.keepAliveDataPtr != IntPtr.Zero)
+                {
+                    this.SendKeepAliveMessage();
+                    this.lastCallingStatusUpdateTime = DateTime.Now;
+                    this.ReceiveKeepAliveMessage();
+                }
+            }
+            finally
+            {
+                Monitor.Exit(this.keepAliveLock);
+            }
         }
     }
 }
