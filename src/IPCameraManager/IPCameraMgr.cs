@@ -215,6 +215,8 @@ namespace VideoClient.IPCameraManager
                 ret = mediaChannel.Open(voiceParameter);
                 if (ret != (int)TutkConstants.ErrorCode_IOTC.IOTC_ER_NoERROR)
                 {
+                    // Close gives back the session that the failed Open reserved.
+                    this.ReleaseIPCameraChannel(mediaChannel);
                     return ret;
                 }
 
@@ -232,8 +234,12 @@ namespace VideoClient.IPCameraManager
         {
             if (this.cameraChannelMap.ContainsKey(deviceID))
             {
-                // The channel is released before it leaves the map. Any voiceList entry for the
-                // device stays.
+                // The channel is released before it leaves the map. A voice call still running on
+                // it is stopped and leaves voiceList, so a reopened channel can start a new one.
+                if (this.voiceList.Remove(deviceID))
+                {
+                    this.cameraChannelMap[deviceID].StopVoiceCall();
+                }
                 this.ReleaseIPCameraChannel(this.cameraChannelMap[deviceID]);
                 this.cameraChannelMap.Remove(deviceID);
                 return 0;

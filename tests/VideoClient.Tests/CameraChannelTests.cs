@@ -264,6 +264,30 @@ namespace VideoClient.Tests
         }
 
         [Fact]
+        public void AVoiceCallStartsAgainOnAChannelClosedDuringACallAndReopened()
+        {
+            string id = OpenCamera();
+            Assert.Equal(0, mgr.StartVoiceCall(id));
+            Assert.Equal(0, mgr.CloseIPCameraChannel(id));
+            Assert.Equal(0, Open(id));
+            Assert.Equal(0, mgr.StartVoiceCall(id));
+            LastIOCtrl(id, ENUM_AVIOCTRL_MSGTYPE.IOTYPE_USER_IPCAM_SPEAKERSTART);
+            Assert.Equal(0, mgr.StopVoiceCall(id));
+        }
+
+        [Fact]
+        public void FailedOpensReleaseTheirSessionsSoTheCameraStillOpens()
+        {
+            string id = AddCamera();
+            // more wrong-password attempts than the stand-in has sessions (16)
+            for (int i = 0; i < 20; i++)
+            {
+                Assert.Equal(-1, Open(id, "wrong"));
+            }
+            Assert.Equal(0, Open(id));
+        }
+
+        [Fact]
         public void RecordingWritesTheVideoAndAudioFramesToTwoFiles()
         {
             string id = OpenCamera();

@@ -160,6 +160,7 @@ namespace VideoClient.IPCameraManager.IPCameraChannel
 
             if (avIndex < 0)
             {
+                this.NotifyStatusChanged(IPCameraChannelStatusEnum.Error);
                 logger.WarnFormat("打开媒体通道失败, InteropConstants.Tutk_avClientStart失败, AVCode = {0}",
                     avIndex);
                 return -1;
