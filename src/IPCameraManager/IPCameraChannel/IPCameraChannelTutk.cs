@@ -231,9 +231,11 @@ namespace VideoClient.IPCameraManager.IPCameraChannel
 
             // 发送消息通知设备延迟编码处理
             byte[] data = new byte[2];
-            IntPtr ptr = Marshal.UnsafeAddrOfPinnedArrayElement(data, 0);
+            GCHandle dataHandle = GCHandle.Alloc(data, GCHandleType.Pinned);
+            IntPtr ptr = dataHandle.AddrOfPinnedObject();
             int ret = InteropConstants.Tutk_avSendIOCtrl(this.avIndex,
                 (int)InteropConstants.AVIOCtrlType.IOTYPE_INNER_SND_DATA_DELAY, ptr, 2);
+            dataHandle.Free();
             if (ret != (int)InteropConstants.AvErrCode.AV_ER_NoERROR)
             {
                 logger.WarnFormat("播放视频失败, InteropConstants.Tutk_avSendIOCtrl失败, AVIOCtrlType = {0} AVCode = {1}",
@@ -243,9 +245,11 @@ namespace VideoClient.IPCameraManager.IPCameraChannel
 
             // 发送打开视频消息
             byte[] startCmd = new byte[8];
-            IntPtr startCmdPtr = Marshal.UnsafeAddrOfPinnedArrayElement(startCmd, 0);
+            GCHandle startCmdHandle = GCHandle.Alloc(startCmd, GCHandleType.Pinned);
+            IntPtr startCmdPtr = startCmdHandle.AddrOfPinnedObject();
             ret = InteropConstants.Tutk_avSendIOCtrl(this.avIndex,
                (int)InteropConstants.ENUM_AVIOCTRL_MSGTYPE.IOTYPE_USER_IPCAM_START, startCmdPtr, 8);
+            startCmdHandle.Free();
             if (ret != (int)InteropConstants.AvErrCode.AV_ER_NoERROR)
             {
                 logger.WarnFormat("播放视频失败, InteropConstants.Tutk_avSendIOCtrl失败, AVIOCtrlType = {0} AVCode = {1}",
@@ -315,11 +319,13 @@ namespace VideoClient.IPCameraManager.IPCameraChannel
                 }
 
                 byte[] cmd = new byte[8];
-                IntPtr pCmd = Marshal.UnsafeAddrOfPinnedArrayElement(cmd, 0);
+                GCHandle cmdHandle = GCHandle.Alloc(cmd, GCHandleType.Pinned);
+                IntPtr pCmd = cmdHandle.AddrOfPinnedObject();
 
                 // 发送停止查看消息
                 ret = InteropConstants.Tutk_avSendIOCtrl(avIndex,
                     (int)InteropConstants.ENUM_AVIOCTRL_MSGTYPE.IOTYPE_USER_IPCAM_STOP, pCmd, 8);
+                cmdHandle.Free();
                 if (ret != (int)InteropConstants.AvErrCode.AV_ER_NoERROR)
                 {
                     logger.WarnFormat("关闭视频失败, avSendIOCtrl失败, IOType = {0}, AVCode = {1}",
@@ -356,9 +362,11 @@ namespace VideoClient.IPCameraManager.IPCameraChannel
             logger.Info("开始打开音频");
 
             byte[] startCmd = new byte[8];
-            IntPtr startCmdPtr = Marshal.UnsafeAddrOfPinnedArrayElement(startCmd, 0);
+            GCHandle startCmdHandle = GCHandle.Alloc(startCmd, GCHandleType.Pinned);
+            IntPtr startCmdPtr = startCmdHandle.AddrOfPinnedObject();
             int ret = InteropConstants.Tutk_avSendIOCtrl(this.avIndex,
                (int)InteropConstants.ENUM_AVIOCTRL_MSGTYPE.IOTYPE_USER_IPCAM_AUDIOSTART, startCmdPtr, 8);
+            startCmdHandle.Free();
             if (ret != (int)InteropConstants.AvErrCode.AV_ER_NoERROR)
             {
                 logger.WarnFormat("打开音频失败, InteropConstants.Tutk_avSendIOCtrl失败, AVIOCtrlType = {0} AVCode = {1}",
@@ -396,11 +404,13 @@ namespace VideoClient.IPCameraManager.IPCameraChannel
             try
             {
                 byte[] cmd = new byte[8];
-                IntPtr pCmd = Marshal.UnsafeAddrOfPinnedArrayElement(cmd, 0);
+                GCHandle cmdHandle = GCHandle.Alloc(cmd, GCHandleType.Pinned);
+                IntPtr pCmd = cmdHandle.AddrOfPinnedObject();
 
                 // 发送停止声音消息
                 int ret = InteropConstants.Tutk_avSendIOCtrl(avIndex,
                     (int)InteropConstants.ENUM_AVIOCTRL_MSGTYPE.IOTYPE_USER_IPCAM_AUDIOSTOP, pCmd, 8);
+                cmdHandle.Free();
                 if (ret != (int)InteropConstants.AvErrCode.AV_ER_NoERROR)
                 {
                     logger.WarnFormat("关闭音频失败, avSendIOCtrl失败, IOType = {0}, AVCode = {1}",
@@ -440,10 +450,12 @@ namespace VideoClient.IPCameraManager.IPCameraChannel
             data[2] = (byte)(channel >> 16);
             data[3] = (byte)(channel >> 24);
             data[4] = (byte)quality;
-            IntPtr ptr = Marshal.UnsafeAddrOfPinnedArrayElement(data, 0);
+            GCHandle dataHandle = GCHandle.Alloc(data, GCHandleType.Pinned);
+            IntPtr ptr = dataHandle.AddrOfPinnedObject();
             
             int ret = InteropConstants.Tutk_avSendIOCtrl(avIndex,
                 (int)InteropConstants.ENUM_AVIOCTRL_MSGTYPE.IOTYPE_USER_IPCAM_SETSTREAMCTRL_REQ, ptr, data.Length);
+            dataHandle.Free();
             if (ret != (int)InteropConstants.AvErrCode.AV_ER_NoERROR)
             {
                 logger.WarnFormat("切换清晰度失败, InteropConstants.Tutk_avSendIOCtrl失败, AVIOCtrlType = {0} AVCode = {1}",
@@ -556,8 +568,10 @@ namespace VideoClient.IPCameraManager.IPCameraChannel
                 return (int)ConstantCodeEnum.ParamIllegal;
             }
 
-            IntPtr dataPtr = Marshal.UnsafeAddrOfPinnedArrayElement(data, 0);
+            GCHandle dataHandle = GCHandle.Alloc(data, GCHandleType.Pinned);
+            IntPtr dataPtr = dataHandle.AddrOfPinnedObject();
             int ret = InteropConstants.Tutk_avSendIOCtrl(avIndex, type, dataPtr, data.Length);
+            dataHandle.Free();
             if (ret != (int)InteropConstants.AvErrCode.AV_ER_NoERROR)
             {
                 logger.WarnFormat("PTZControl失败, InteropConstants.Tutk_avSendIOCtrl失败, AVIOCtrlType = {0} AVCode = {1}", 
@@ -584,10 +598,12 @@ namespace VideoClient.IPCameraManager.IPCameraChannel
             Buffer.BlockCopy(UInt2ByteArrayLittle(voiceCallSessionID), 0, startCmd, 0, 4);
             Buffer.BlockCopy(UInt2ByteArrayLittle(eType), 0, startCmd , 4, 4);
             Buffer.BlockCopy(UInt2ByteArrayLittle(voiceCallPhoneID), 0, startCmd, 8, 4);
-            IntPtr pStartCmd = Marshal.UnsafeAddrOfPinnedArrayElement(startCmd, 0);
+            GCHandle startCmdHandle = GCHandle.Alloc(startCmd, GCHandleType.Pinned);
+            IntPtr pStartCmd = startCmdHandle.AddrOfPinnedObject();
             
             int ret = InteropConstants.Tutk_avSendIOCtrl(avIndex,
                 (int)InteropConstants.ENUM_AVIOCTRL_MI.IOTYPE_USER_IPCAM_IMI_A2D_VOICECALL_REQ, pStartCmd, startCmd.Length);
+            startCmdHandle.Free();
             if (ret != (int)InteropConstants.AvErrCode.AV_ER_NoERROR)
             {
                 logger.WarnFormat("启动语音通话失败, AVCode = {0}", ret);
@@ -616,10 +632,12 @@ namespace VideoClient.IPCameraManager.IPCameraChannel
             startCmd = new byte[8];
             Buffer.BlockCopy(UInt2ByteArrayLittle(iotcChannelIDSendingAudioData), 0, startCmd, 0, 4);
             Buffer.BlockCopy(UInt2ByteArrayLittle(iotcChannelIDKeepAlive), 0, startCmd, 4, 4);
-            pStartCmd = Marshal.UnsafeAddrOfPinnedArrayElement(startCmd, 0);
+            startCmdHandle = GCHandle.Alloc(startCmd, GCHandleType.Pinned);
+            pStartCmd = startCmdHandle.AddrOfPinnedObject();
 
             ret = InteropConstants.Tutk_avSendIOCtrl(avIndex,
                 (int)InteropConstants.ENUM_AVIOCTRL_MSGTYPE.IOTYPE_USER_IPCAM_SPEAKERSTART, pStartCmd, 8);
+            startCmdHandle.Free();
             if (ret != (int)InteropConstants.AvErrCode.AV_ER_NoERROR)
             {
                 logger.WarnFormat("启动语音通话失败, AVCode = {0}", ret);
@@ -681,10 +699,12 @@ namespace VideoClient.IPCameraManager.IPCameraChannel
             // 通知设备关闭语音通话
             byte[] startCmd = new byte[8];
             Buffer.BlockCopy(UInt2ByteArrayLittle(iotcChannelIDSendingAudioData), 0, startCmd, 0, 4);
-            IntPtr pStartCmd = Marshal.UnsafeAddrOfPinnedArrayElement(startCmd, 0);
+            GCHandle startCmdHandle = GCHandle.Alloc(startCmd, GCHandleType.Pinned);
+            IntPtr pStartCmd = startCmdHandle.AddrOfPinnedObject();
 
             ret = InteropConstants.Tutk_avSendIOCtrl(avIndex,
                 (int)InteropConstants.ENUM_AVIOCTRL_MSGTYPE.IOTYPE_USER_IPCAM_SPEAKERSTOP, pStartCmd, 8);
+            startCmdHandle.Free();
             if (ret != (int)InteropConstants.AvErrCode.AV_ER_NoERROR)
             {
                 logger.WarnFormat("关闭语音通话失败, InteropConstants.Tutk_avSendIOCtrl失败, AVIOCtrlType = {0} AVCode = {1}",
@@ -698,10 +718,12 @@ namespace VideoClient.IPCameraManager.IPCameraChannel
             startCmd = new byte[8];
             Buffer.BlockCopy(UInt2ByteArrayLittle(voiceCallSessionID), 0, startCmd, 0, 4);
             Buffer.BlockCopy(UInt2ByteArrayLittle(voiceCallPhoneID), 0, startCmd, 4, 4);
-            pStartCmd = Marshal.UnsafeAddrOfPinnedArrayElement(startCmd, 0);
+            startCmdHandle = GCHandle.Alloc(startCmd, GCHandleType.Pinned);
+            pStartCmd = startCmdHandle.AddrOfPinnedObject();
 
             ret = InteropConstants.Tutk_avSendIOCtrl(avIndex,
                 (int)InteropConstants.ENUM_AVIOCTRL_MI.IOTYPE_USER_IPCAM_IMI_A2D_VOICECALL_HUNG_UP, pStartCmd, 8);
+            startCmdHandle.Free();
             if (ret != (int)InteropConstants.AvErrCode.AV_ER_NoERROR)
             {
                 logger.WarnFormat("关闭语音通话失败, InteropConstants.Tutk_avSendIOCtrl失败, AVIOCtrlType = {0} AVCode = {1}",
@@ -745,11 +767,16 @@ namespace VideoClient.IPCameraManager.IPCameraChannel
             // 0.
             ++number;
 
-            IntPtr pData = Marshal.UnsafeAddrOfPinnedArrayElement(audioData, 0);
-            IntPtr pFrameInfo = Marshal.UnsafeAddrOfPinnedArrayElement(frameInfo, 0);
+            // Pinned, so the GC cannot move the arrays while the native call reads them.
+            GCHandle audioDataHandle = GCHandle.Alloc(audioData, GCHandleType.Pinned);
+            IntPtr pData = audioDataHandle.AddrOfPinnedObject();
+            GCHandle frameInfoHandle = GCHandle.Alloc(frameInfo, GCHandleType.Pinned);
+            IntPtr pFrameInfo = frameInfoHandle.AddrOfPinnedObject();
 
             int ret = InteropConstants.Tutk_avSendAudioData((int)avChannelIDSendingAudioData, 
                 pData, audioData.Length, pFrameInfo, 16);
+            audioDataHandle.Free();
+            frameInfoHandle.Free();
             if (ret != (int)InteropConstants.AvErrCode.AV_ER_NoERROR)
             {
                 logger.WarnFormat("发送音频数据失败, AVCode = {0}", ret);
@@ -1009,9 +1036,11 @@ namespace VideoClient.IPCameraManager.IPCameraChannel
                 Buffer.BlockCopy(UInt2ByteArrayLittle(voiceCallSessionID), 0, sendData, 0, 4);
                 Buffer.BlockCopy(UInt2ByteArrayLittle(voiceCallPackageIndex), 0, sendData, 4, 4);
                 Buffer.BlockCopy(UInt2ByteArrayLittle(voiceCallPhoneID), 0, sendData, 8, 4);
-                IntPtr sendDataPtr = Marshal.UnsafeAddrOfPinnedArrayElement(sendData, 0);
+                GCHandle sendDataHandle = GCHandle.Alloc(sendData, GCHandleType.Pinned);
+                IntPtr sendDataPtr = sendDataHandle.AddrOfPinnedObject();
 
                 int out_ret = InteropConstants.Tutk_IOTC_Session_Write(sessionID, sendDataPtr, 12, (byte)iotcChannelIDKeepAlive);
+                sendDataHandle.Free();
                 // Write returns 0 or a positive count on success; only a negative value is a
                 // failure.
                 if (out_ret == (int)InteropConstants.IotcErrCode.IOTC_ER_NoERROR)
