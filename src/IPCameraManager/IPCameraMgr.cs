@@ -515,11 +515,13 @@ namespace VideoClient.IPCameraManager
         /// </summary>
         private void MediaChannel_DataReceived(object sender, DataReceivedEventArgs args)
         {
-            if (this.cb == null)
+            // Read once: a handler removed on another thread cannot turn the call into null.
+            Action<IPCameraChannel.IIPCameraChannel, DataReceivedEventArgs> handler = this.cb;
+            if (handler == null)
             {
                 return;
             }
-            cb(sender as IIPCameraChannel, args);
+            handler(sender as IIPCameraChannel, args);
         }
         #endregion
     }

@@ -1091,18 +1091,20 @@ namespace VideoClient.IPCameraManager.IPCameraChannel
         private void NotifyStatusChanged(IPCameraChannelStatusEnum status)
         {
             this.status = status;
-            if (this.StatusChanged != null)
+            Action<object, IPCameraChannelStatusEnum> handler = this.StatusChanged;
+            if (handler != null)
             {
-                StatusChanged(this, status);
+                handler(this, status);
             }
         }
 
 
         private void NotifyDataReceived(DataReceivedEventArgs arg)
         {
-            if (this.DataReceived != null)
+            Action<object, DataReceivedEventArgs> handler = this.DataReceived;
+            if (handler != null)
             {
-                DataReceived(this, arg);
+                handler(this, arg);
             }
         }
 
