@@ -833,6 +833,11 @@ namespace VideoClient.IPCameraManager.IPCameraChannel
                     {
                         break;
                     }
+                    else if (ret == AppConstants.CODE_ER_INVALID_SID)
+                    {
+                        // AV_ER_INVALID_SID: Close stopped the AV client, so no frame can follow.
+                        break;
+                    }
                     else if (ret > 0)
                     {
                         InteropConstants.FRAMEINFO_t frameInfo =
