@@ -459,7 +459,7 @@ namespace VideoClient.UserControls
             }
             catch (Exception ex)
             {
-                setInfo.LayoutMode = 2;
+                setInfo.LayoutMode = (int)LayoutModeEnum.Quad;
                 logger.Error("加载Seting.data异常", ex);
                 // A file that cannot be read is deleted, so the next start falls back to the
                 // default layout. This time the Quad layout is applied and no panes are reopened.
@@ -823,7 +823,7 @@ namespace VideoClient.UserControls
 
                                 // -100000 is the code whose message is shown on the pane for a
                                 // dropped device.
-                                OpenFailSetStatus(selectedViewport, ipCamera, -100000);
+                                OpenFailSetStatus(selectedViewport, ipCamera, AppConstants.CODE_DEVICE_OFFLINE_);
                                 //设置状态
                                 selectedViewport.Status = ViewportStatusEnum.Closed;
                                 ipCamera.VideoStatus = VideoStatusEnum.Closed;
@@ -974,7 +974,7 @@ namespace VideoClient.UserControls
             {
                 RemoveOpenTimeItem(selected.ID);
                 logger.WarnFormat("获取设备密码错误, deviceID:{0}", selected.ID);
-                OpenFailSetStatus(selectedViewport, selected, 3);
+                OpenFailSetStatus(selectedViewport, selected, AppConstants.CODE_DEVICE_CONNECT_ERROR);
                 return false;
             }
             selectedViewport.Password = password;
@@ -998,7 +998,7 @@ namespace VideoClient.UserControls
                         // shows -100003. An online device that is reported offline shows -100002.
                         if (!AppContext.Context.DeviceAwaken(selected.ID))
                         {
-                            OpenFailSetStatus(selectedViewport, selected, -100003);
+                            OpenFailSetStatus(selectedViewport, selected, AppConstants.CODE_DEVICE_SLEEP_FAILD);
                             return;
                         }
 
@@ -1007,7 +1007,7 @@ namespace VideoClient.UserControls
                     {
                         if (!AppContext.Context.IsDeviceOnLine(selected.ID))
                         {
-                            OpenFailSetStatus(selectedViewport, selected, -100002);
+                            OpenFailSetStatus(selectedViewport, selected, AppConstants.CODE_DEVICE_SLEEP);
                             return;
                         }
                     }
@@ -1046,7 +1046,7 @@ namespace VideoClient.UserControls
                     // -20009 from login triggers one fresh password fetch and one more login. If
                     // that second login also fails, the result goes through the ret != 0 branch
                     // below.
-                    if (ret == -20009)
+                    if (ret == AppConstants.CODE_USER_OR_PAW_ERROR)
                     {
                         if (GetPasswordInfo(selectedViewport, selected, out connectionPassword))
                         {
