@@ -112,7 +112,7 @@ namespace VideoClient.UserControls
             }
             base.Dispose(disposing);
         }
-        #region "分区11111"
+        #region "初始化和子控件事件"
         /// <summary>
         /// 初始化窗体控件
         /// </summary>
@@ -436,7 +436,7 @@ namespace VideoClient.UserControls
         }
 
         #endregion
-        #region "分区22222"
+        #region "加载和保存设置"
         /// <summary>
         /// 加载实时预览设置界面
         /// </summary>
