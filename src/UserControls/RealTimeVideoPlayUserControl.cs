@@ -1108,10 +1108,10 @@ namespace VideoClient.UserControls
         {
             lock (dicOpenTime)
             {
-                IEnumerable<VideoInfo> i = dicOpenTime.Where(v => v.Key == ipCameraID);
-                if (i != null)
+                IEnumerable<VideoInfo> openTimes = dicOpenTime.Where(v => v.Key == ipCameraID);
+                if (openTimes != null)
                 {
-                    dicOpenTime.Remove(i.FirstOrDefault());
+                    dicOpenTime.Remove(openTimes.FirstOrDefault());
                 }
             }
         }
@@ -1256,15 +1256,15 @@ namespace VideoClient.UserControls
         {
             try
             {
-                IEnumerable<VideoInfo> h = dicOpenTime.Where(v => v.Key == ipCamera.ID);
-                if (h == null)
+                IEnumerable<VideoInfo> openTimes = dicOpenTime.Where(v => v.Key == ipCamera.ID);
+                if (openTimes == null)
                 {
                     return;
                 }
                 System.DateTime openStartTime;
                 lock (dicOpenTime)
                 {
-                    openStartTime = h.FirstOrDefault().Value;
+                    openStartTime = openTimes.FirstOrDefault().Value;
                 }
                 TimeSpan writeTime = System.DateTime.Now - openStartTime;
                 logger.InfoFormat(AppConstants.LOGUIACTIONLOG + "打开视频操作，设备ID：{0}, 设备名称：{1}, 打开设备用时：{2}", ipCamera.ID, ipCamera.Name, ClientUtils.GetTime(writeTime));
@@ -1290,15 +1290,15 @@ namespace VideoClient.UserControls
                 IPCameraViewModel ipCamera;
                 if (AppContext.Context.GetIPCameraViewModelByID(videoDataSource.DeviceID, out ipCamera))
                 {
-                    IEnumerable<VideoInfo> h = dicPlayTime.Where(v => v.Key == ipCamera.ID);
-                    if (h == null)
+                    IEnumerable<VideoInfo> playTimes = dicPlayTime.Where(v => v.Key == ipCamera.ID);
+                    if (playTimes == null)
                     {
                         return;
                     }
-                    System.DateTime playStartTime = h.FirstOrDefault().Value;
+                    System.DateTime playStartTime = playTimes.FirstOrDefault().Value;
                     TimeSpan writeTime = System.DateTime.Now - playStartTime;
                     logger.InfoFormat(AppConstants.TIMESTATISTICSLOG + "视频播放结束，设备ID：{0}, 设备名称：{1}, 播放时间：{2}", ipCamera.ID, ipCamera.Name, ClientUtils.GetTime(writeTime));
-                    dicPlayTime.Remove(h.FirstOrDefault());
+                    dicPlayTime.Remove(playTimes.FirstOrDefault());
                 }
             }
             catch (Exception)
@@ -1317,15 +1317,15 @@ namespace VideoClient.UserControls
                 {
                     return;
                 }
-                IEnumerable<VideoInfo> h = dicPlayTime.Where(v => v.Key == ipCamera.ID);
-                if (h == null)
+                IEnumerable<VideoInfo> playTimes = dicPlayTime.Where(v => v.Key == ipCamera.ID);
+                if (playTimes == null)
                 {
                     return;
                 }
-                System.DateTime playStartTime = h.FirstOrDefault().Value;
+                System.DateTime playStartTime = playTimes.FirstOrDefault().Value;
                 TimeSpan writeTime = System.DateTime.Now - playStartTime;
                 logger.InfoFormat(AppConstants.TIMESTATISTICSLOG + "视频播放结束，设备ID：{0}, 设备名称：{1}, 播放时间：{2}", ipCamera.ID, ipCamera.Name, ClientUtils.GetTime(writeTime));
-                dicPlayTime.Remove(h.FirstOrDefault());
+                dicPlayTime.Remove(playTimes.FirstOrDefault());
             }
             catch (Exception)
             {
