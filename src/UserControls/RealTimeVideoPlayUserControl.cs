@@ -248,7 +248,7 @@ namespace VideoClient.UserControls
         /// "摄像头设备列表"触发选择
         /// </summary>
         /// <param name="selected"></param>
-        void cameraImageListUserControl_onCameraSelected(object obj, IPCameraViewModel selected)
+        void cameraImageListUserControl_onCameraSelected(object sender, IPCameraViewModel selected)
         {
             // A camera already shown in a pane is never opened twice.
             if (IsOpendVideo(selected))
@@ -367,8 +367,8 @@ namespace VideoClient.UserControls
         /// <summary>
         /// 取消"摄像头播放面板控制区"单独播放的触发事件Handler
         /// </summary>
-        /// <param name="obj"></param>
-        void videoPlayerToolBarUserControl_CancelSinglePlay(object obj)
+        /// <param name="sender"></param>
+        void videoPlayerToolBarUserControl_CancelSinglePlay(object sender)
         {
             WriteMaxPlayTime();
             panelPlaySetMode.Visible = true;

@@ -705,8 +705,8 @@ namespace VideoClient.UserControls.Viewport
         /// <summary>
         /// 对填充窗口操作
         /// </summary>
-        /// <param name="obj"></param>
-        private void CurrentFiller_MouseLeftDoubleClick(object obj)
+        /// <param name="sender"></param>
+        private void CurrentFiller_MouseLeftDoubleClick(object sender)
         {
             // Double clicks are dropped while opening or closed. Single clicks are always
             // forwarded.
@@ -721,18 +721,18 @@ namespace VideoClient.UserControls.Viewport
         /// <summary>
         /// 对填充窗口内鼠标点击
         /// </summary>
-        /// <param name="obj"></param>
-        private void CurrentFiller_MouseLeftClick(object obj)
+        /// <param name="sender"></param>
+        private void CurrentFiller_MouseLeftClick(object sender)
         {
 
             NotifyMouseLeftClick();
         }
 
-        private void CurrentFiller_MouseMove(object obj)
+        private void CurrentFiller_MouseMove(object sender)
         {
         }
 
-        private void CurrentFiller_ButtonCloseClick(object obj)
+        private void CurrentFiller_ButtonCloseClick(object sender)
         {
             if (ButtonCloseClick != null)
             {
@@ -740,7 +740,7 @@ namespace VideoClient.UserControls.Viewport
             }
         }
 
-        private void CurrentFiller_Loaded(object obj)
+        private void CurrentFiller_Loaded(object sender)
         {
             // Invoke runs the removal on this control's UI thread and blocks the raising thread
             // until it completes, so Loaded may be raised from another thread.
@@ -808,8 +808,8 @@ namespace VideoClient.UserControls.Viewport
         /// <summary>
         /// 未选中摄像头控件点击
         /// </summary>
-        /// <param name="obj"></param>
-        private void unSelectedCarameraUserControl_MouseLeftClick(object obj)
+        /// <param name="sender"></param>
+        private void unSelectedCarameraUserControl_MouseLeftClick(object sender)
         {
             this.NotifyMouseLeftClick();
         }
@@ -837,15 +837,15 @@ namespace VideoClient.UserControls.Viewport
             }
 
         }
-        private void setErrorUserControl_MouseLeftClick(object obj)
+        private void setErrorUserControl_MouseLeftClick(object sender)
         {
             this.NotifyMouseLeftClick();
         }
 
         /// <summary>
-        /// obj is ignored. The host receives this tile instead.
+        /// sender is ignored. The host receives this tile instead.
         /// </summary>
-        private void setErrorUserControl_OnRefresh(object obj, bool isSleep)
+        private void setErrorUserControl_OnRefresh(object sender, bool isSleep)
         {
             this.NotifyOnRefresh(isSleep);
         }
@@ -870,8 +870,8 @@ namespace VideoClient.UserControls.Viewport
         /// <summary>
         /// 输入摄像头密码视窗点击出发
         /// </summary>
-        /// <param name="obj"></param>
-        private void passwordVerificationUserControl_MouseLeftClick(object obj)
+        /// <param name="sender"></param>
+        private void passwordVerificationUserControl_MouseLeftClick(object sender)
         {
             this.NotifyMouseLeftClick();
         }
