@@ -297,7 +297,7 @@ namespace VideoClient.UserControls.Viewport
             // at the end of each Close.
             elementHostUnselectedCamera = new ElementHost();
             unSelectedCarameraUserControl = new UnSelectedCarameraUserControl();
-            unSelectedCarameraUserControl.DropAction += unSelectedCarameraUserControl1_DropAction;
+            unSelectedCarameraUserControl.DropAction += unSelectedCarameraUserControl_DropAction;
             unSelectedCarameraUserControl.MouseLeftClick += unSelectedCarameraUserControl_MouseLeftClick;
             elementHostUnselectedCamera.Child = unSelectedCarameraUserControl;
 
@@ -319,7 +319,7 @@ namespace VideoClient.UserControls.Viewport
             {
                 elementHostUnselectedCamera.Dispose();
 
-                unSelectedCarameraUserControl.DropAction -= unSelectedCarameraUserControl1_DropAction;
+                unSelectedCarameraUserControl.DropAction -= unSelectedCarameraUserControl_DropAction;
                 unSelectedCarameraUserControl.MouseLeftClick -= unSelectedCarameraUserControl_MouseLeftClick;
 
                 elementHostUnselectedCamera = null;
@@ -797,7 +797,7 @@ namespace VideoClient.UserControls.Viewport
         /// 未选中摄像头控件绑定摄像头
         /// </summary>
         /// <param name="dropInfo"></param>
-        private void unSelectedCarameraUserControl1_DropAction(DropInfo dropInfo)
+        private void unSelectedCarameraUserControl_DropAction(DropInfo dropInfo)
         {
             if (dropInfo.Data is IPCameraViewModel)
             {
