@@ -21,7 +21,7 @@ namespace VideoClient.UserControls
             string sContent;
             // When the resource cannot be read, the introduction list stays empty and no error is
             // raised.
-            if (ClientUtils.TryReadEmbeddedResource("VideoClient.Configs.ProductIntroduction.xml", out sContent))
+            if (ClientUtils.TryReadEmbeddedResource(AppConstants.EMBEDDED_RESOURCE_NAME_PRODUCTINTRODUCTION, out sContent))
             {
                 ProductIntroduction item = XmlHelper.Parse<ProductIntroduction>(sContent);
                 ListBoxIntroductions.ItemsSource = item.Introductions;

@@ -256,7 +256,7 @@ namespace VideoClient.UserControls.Viewport
             // Started explicitly by Open and Reloading. Stopped when the filler raises Loaded, or
             // in Close.
             frameAnimationUserControl.AutoStart = false;
-            frameAnimationUserControl.FrameResource = "pack://application:,,,/VideoClient;component/Images/FrameAnimationLoading/FrameAnimation.xml";
+            frameAnimationUserControl.FrameResource = AppConstants.LoadingFrameAnimationUri;
             frameAnimationUserControl.Width = 100;
             frameAnimationUserControl.Height = 100;
             elementHostLoading.Child = frameAnimationUserControl;
