@@ -1,87 +1,144 @@
+using System.Collections.Generic;
 using System.Collections.ObjectModel;
-using VideoClient.ViewModels.Enumeration;
 
 namespace VideoClient.ViewModels
 {
-    /// <summary>
-    /// 树型节点的基类
-    /// </summary>
-    public abstract class TreeItemViewModel : ViewModelBase
-    {
-        private bool isSelected;
-        private bool isExpanded;
+	/// <summary>
+	///     ViewModel (MVVM pattern) for a tree view which 
+	///     contains a hierarchical collection of item view model's.
+	/// </summary>
+	public class TreeViewModel : ViewModelBase
+	{
+		public static IPCameraViewModel VirtualRoot = new IPCameraViewModel
+		{
+			ID = "VirtualRoot",
+			Name = "加载摄像头列表中...",
+			IsSelected = false,
+			IsExpanded = false
+		};
 
-        public string ParentID { get; set; }
-        /// <summary>
-        /// 节点是否有子节点
-        /// </summary>
-        public abstract bool HasChildren { get; }
+		public static IPCameraViewModel FailureRoot = new IPCameraViewModel
+		{
+			ID = "FailureRoot",
+			Name = "加载失败",
+			IsSelected = false,
+			IsExpanded = false
+		};
 
-        /// <summary>
-        /// Children is null for items whose HasChildren is false, and it is set only in the
-        /// constructor.
-        /// </summary>
-        public ObservableCollection<TreeItemViewModel> Children { get; private set; }
+		/// <summary>
+		/// Root is static, so every TreeViewModel shares this node and its Children.
+		/// </summary>
+		public static IPCameraRoot Root = new IPCameraRoot
+		{
+			ID = "Root",
+			Name = "根节点",
+			IsSelected = false,
+			IsExpanded = true
+		};
 
-        public abstract TreeItemTypeEnum ItemType { get; }
+		/// <summary>
+		/// 存放树节点的Dict，ID为键
+		/// </summary>
+		private Dictionary<string, TreeItemViewModel> items;
 
-        public bool IsSelected
-        {
-            get { return isSelected; }
-            set
-            {
-                isSelected = value;
-                NotifyPropertyChanged("IsSelected");
-            }
-        }
+		/// <summary>
+		///     Returns a read-only collection containing the tree's root item view models.
+		/// </summary>
+		public ObservableCollection<TreeItemViewModel> Roots { get; private set; }
 
-        public bool IsExpanded
-        {
-            get { return isExpanded; }
-            set
-            {
-                isExpanded = value;
-                NotifyPropertyChanged("IsExpanded");
-            }
-        }
+		#region 构造函数
+		/// <summary>
+		///     Initializes a new instance of the <see cref="TreeViewModel" /> class.
+		/// </summary>
+		public TreeViewModel()
+		{
+			items = new Dictionary<string, TreeItemViewModel>();
+			Roots = new ObservableCollection<TreeItemViewModel>();
+		}
+		#endregion
+		#region 公共方法
+		/// <summary>
+		/// 添加树节点
+		/// </summary>
+		/// <param name="newChild"></param>
+		public void AddChild(TreeItemViewModel newChild)
+		{
+			// A repeated ID replaces the map entry, but the earlier node stays in the tree.
+			items[newChild.ID] = newChild;
+			if (!string.IsNullOrEmpty(newChild.ParentID))
+			{
+				TreeItemViewModel itemVM;
+				// The parent must be added first; otherwise the node is indexed but shows up
+				// nowhere in the tree.
+				if (items.TryGetValue(newChild.ParentID, out itemVM))
+				{
+					itemVM.Children.Add(newChild);
+				}
+			}
+			else
+			{
+				Roots.Add(newChild);
+			}
+		}
 
-        public TreeItemViewModel()
-        {
-            // HasChildren is called before any subclass constructor body runs, so overrides must
-            // not depend on fields set there.
-            if (HasChildren)
-            {
-                Children = new ObservableCollection<TreeItemViewModel>();
-            }
-        }
-    }
+		/// <summary>
+		/// 删除ID为childID的树节点
+		/// </summary>
+		/// <param name="childID"></param>
+		public void RemoveChild(string childID)
+		{
+			TreeItemViewModel child;
+			if (!items.TryGetValue(childID, out child))
+			{
+				return;
+			}
+			if (!string.IsNullOrEmpty(child.ParentID))
+			{
+				TreeItemViewModel parent;
+				if (items.TryGetValue(child.ParentID, out parent))
+				{
+					parent.Children.Remove(child);
+				}
+			}
+			else
+			{
+				Roots.Remove(child);
+			}
+			// Only this node leaves the map; entries for its descendants remain.
+			items.Remove(childID);
+		}
 
-    public class GroupViewModel : TreeItemViewModel
-    {
-        public override bool HasChildren
-        {
-            get { return true; }
-        }
+		/// <summary>
+		/// 试图以字符串格式的视频设备标识符（PhysicalDeviceID）获取对应的视频设备包装对象
+		/// </summary>
+		/// <param name="deviceID"></param>
+		/// <param name="device"></param>
+		/// <returns></returns>
+		public bool TryGetDeviceViewModel(string deviceID, out IPCameraViewModel device)
+		{
+			device = null;
+			TreeItemViewModel treeNode;
+			// An existing node with this ID that is not a camera also yields false, with device
+			// left null.
+			if (items.TryGetValue(deviceID, out treeNode) && treeNode is IPCameraViewModel)
+			{
+				device = treeNode as IPCameraViewModel;
+				return true;
+			}
+			return false;
+		}
 
-        public override TreeItemTypeEnum ItemType
-        {
-            get { return TreeItemTypeEnum.GroupViewModel; }
-        }
-    }
+		/// <summary>
+		/// 重置树
+		/// </summary>
+		public void Clear()
+		{
+			// Root is static, so this empties it for every instance, not just this tree.
+			Root.Children.Clear();
+			items.Clear();
+			Roots.Clear();
+		}
 
-    /// <summary>
-    /// IPCamera总根节点
-    /// </summary>
-    public class IPCameraRoot : TreeItemViewModel
-    {
-        public override bool HasChildren
-        {
-            get { return true; }
-        }
-
-        public override TreeItemTypeEnum ItemType
-        {
-            get { return TreeItemTypeEnum.IPCameraRoot; }
-        }
-    }
+		#endregion
+	}
 }
