@@ -6,7 +6,7 @@ using Xunit;
 namespace VideoClient.Tests
 {
     /// <summary>
-    /// Issue 15: the viewport fillers that load under Mono.
+    /// The viewport fillers that load under Mono.
     /// </summary>
     public class ViewportTests
     {
