@@ -81,7 +81,7 @@ namespace VideoClient
             // without logging.
             try
             {
-                using (Stream stream = Assembly.GetExecutingAssembly().GetManifestResourceStream("VideoClient.Configs.log4net.xml"))
+                using (Stream stream = Assembly.GetExecutingAssembly().GetManifestResourceStream(AppConstants.EMBEDDED_RESOURCE_LOG4NET))
                 {
                     log4net.Config.XmlConfigurator.Configure(stream);
                 }

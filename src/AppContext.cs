@@ -269,7 +269,7 @@ namespace VideoClient
 
             if (!OpenIPCameraChannelIfClosed(dev))
             {
-                return 5123;
+                return AppConstants.CODE_OPEN_CHANNEL_FAILURE;
             }
 
             int code = IPCameraMgr.OpenVideo(parameter);
@@ -311,7 +311,7 @@ namespace VideoClient
             {
                 // 5123 is returned when the channel cannot be opened, and the manager is not asked
                 // to open audio.
-                return 5123;
+                return AppConstants.CODE_OPEN_CHANNEL_FAILURE;
             }
 
             OpenAudioParameter parameter = new OpenAudioParameter { DeviceID = device.ID };
@@ -347,7 +347,7 @@ namespace VideoClient
             // nothing is sent.
             if (device.VideoStatus == VideoStatusEnum.Closed)
             {
-                return 6123;
+                return AppConstants.CODE_VIDEO_NOT_OPENED;
             }
             return IPCameraMgr.PTZControl(parameter);
         }
@@ -365,7 +365,7 @@ namespace VideoClient
             }
             if (!OpenIPCameraChannelIfClosed(device))
             {
-                return 5123;
+                return AppConstants.CODE_OPEN_CHANNEL_FAILURE;
             }
 
             int code = IPCameraMgr.StartVoiceCall(device.ID);
@@ -438,7 +438,7 @@ namespace VideoClient
             {
                 // -100001 marks an exception thrown by the native call, and every Device* wrapper
                 // uses it.
-                code = -100001;
+                code = AppConstants.CODE_APP_EXCEPTION;
                 logger.ErrorFormat("登录设备异常, 异常信息为:{0}", ex);
                 return code;
             }
@@ -469,7 +469,7 @@ namespace VideoClient
             }
             catch (System.Exception ex)
             {
-                code = -100001;
+                code = AppConstants.CODE_APP_EXCEPTION;
                 logger.ErrorFormat("登出设备异常, 异常信息为:{0}", ex);
                 return code;
             }
@@ -504,7 +504,7 @@ namespace VideoClient
             }
             catch (System.Exception ex)
             {
-                code = -100001;
+                code = AppConstants.CODE_APP_EXCEPTION;
                 logger.ErrorFormat("打开视频设备异常, 异常信息为:{0}", ex);
                 return code;
             }
@@ -533,7 +533,7 @@ namespace VideoClient
             }
             catch (System.Exception ex)
             {
-                code = -100001;
+                code = AppConstants.CODE_APP_EXCEPTION;
                 logger.ErrorFormat("关闭视频设备异常, 异常信息为:{0}", ex);
                 return code;
             }
@@ -561,7 +561,7 @@ namespace VideoClient
             }
             catch (System.Exception ex)
             {
-                code = -100001;
+                code = AppConstants.CODE_APP_EXCEPTION;
                 logger.ErrorFormat("打开音频设备异常, 异常信息为:{0}", ex);
                 return code;
             }
@@ -590,7 +590,7 @@ namespace VideoClient
             }
             catch (System.Exception ex)
             {
-                code = -100001;
+                code = AppConstants.CODE_APP_EXCEPTION;
                 logger.ErrorFormat("关闭音频设备异常, 异常信息为:{0}", ex);
                 return code;
             }
@@ -814,7 +814,7 @@ namespace VideoClient
             {
                 return path;
             }
-            return "pack://application:,,,/VideoClient;component/Images/CameraImages/default.jpg";
+            return AppConstants.DefaultCameraImageUri;
         }
 
         private void IPCameraMgr_MediaDataReceived(VideoClient.IPCameraManager.IPCameraChannel.IIPCameraChannel channel, VideoClient.IPCameraManager.IPCameraChannel.DataReceivedEventArgs arg)

@@ -30,7 +30,7 @@ namespace VideoClient
         static TestWindow()
         {
             string appConfigXml;
-            if (ClientUtils.TryReadEmbeddedResource("VideoClient.Configs.AppConfig.xml", out appConfigXml))
+            if (ClientUtils.TryReadEmbeddedResource(AppConstants.EMBEDDED_RESOURCE_NAME_APP_CONFIG, out appConfigXml))
             {
                 AppConfig c = JalmeBex.Utility.Misc.XmlHelper.Parse<AppConfig>(appConfigXml);
                 AppContext.Context.Initialize(null, c);
