@@ -17,62 +17,62 @@ namespace VideoClient
             // not removed here.
             try
             {
-                System.Drawing.Image image;
+                System.Drawing.Image closeNormalImage;
                 // Images are read by full embedded resource name, so renaming an image file or its
                 // folder changes the string needed here.
-                ClientUtils.TryReadBitmap("VideoClient.Images.PrideRix.CloseButtonNormal.png", out image);
-                System.Drawing.Image image_1;
-                ClientUtils.TryReadBitmap("VideoClient.Images.PrideRix.CloseButtonHover.png", out image_1);
-                System.Drawing.Image image_2;
-                ClientUtils.TryReadBitmap("VideoClient.Images.PrideRix.CloseButtonDown.png", out image_2);
+                ClientUtils.TryReadBitmap("VideoClient.Images.PrideRix.CloseButtonNormal.png", out closeNormalImage);
+                System.Drawing.Image closeHoverImage;
+                ClientUtils.TryReadBitmap("VideoClient.Images.PrideRix.CloseButtonHover.png", out closeHoverImage);
+                System.Drawing.Image closeDownImage;
+                ClientUtils.TryReadBitmap("VideoClient.Images.PrideRix.CloseButtonDown.png", out closeDownImage);
                 // Each button is 24 px wide with a 2 px gap, so the offsets step by 26: close at x
                 // 5, maximise at 5 + 26 = 31, minimise at 31 + 26 = 57.
                 CloseButton closeButton = new CloseButton(this.m_HostForm)
                 {
                     TitleBoxOffset = new System.Drawing.Point(5, 5),
                     TitleBoxSize = new System.Drawing.Size(24, 24),
-                    NormalImage = image,
-                    HoverImage = image_1,
-                    PressedImage = image_2
+                    NormalImage = closeNormalImage,
+                    HoverImage = closeHoverImage,
+                    PressedImage = closeDownImage
                 };
                 // Buttons are added in close, maximise, minimise order, matching their rising x
                 // offsets.
                 base.AddButton(closeButton);
-                System.Drawing.Image image_3;
-                ClientUtils.TryReadBitmap("VideoClient.Images.PrideRix.MaxButtonNormal.png", out image_3);
-                System.Drawing.Image image_4;
-                ClientUtils.TryReadBitmap("VideoClient.Images.PrideRix.MaxButtonHover.png", out image_4);
-                System.Drawing.Image image_5;
-                ClientUtils.TryReadBitmap("VideoClient.Images.PrideRix.MaxButtonDown.png", out image_5);
-                System.Drawing.Image image_6;
-                ClientUtils.TryReadBitmap("VideoClient.Images.PrideRix.RestoreButtonNormal.png", out image_6);
-                System.Drawing.Image image_7;
-                ClientUtils.TryReadBitmap("VideoClient.Images.PrideRix.RestoreButtonHover.png", out image_7);
-                System.Drawing.Image image_8;
-                ClientUtils.TryReadBitmap("VideoClient.Images.PrideRix.RestoreButtonDown.png", out image_8);
+                System.Drawing.Image maxNormalImage;
+                ClientUtils.TryReadBitmap("VideoClient.Images.PrideRix.MaxButtonNormal.png", out maxNormalImage);
+                System.Drawing.Image maxHoverImage;
+                ClientUtils.TryReadBitmap("VideoClient.Images.PrideRix.MaxButtonHover.png", out maxHoverImage);
+                System.Drawing.Image maxDownImage;
+                ClientUtils.TryReadBitmap("VideoClient.Images.PrideRix.MaxButtonDown.png", out maxDownImage);
+                System.Drawing.Image restoreNormalImage;
+                ClientUtils.TryReadBitmap("VideoClient.Images.PrideRix.RestoreButtonNormal.png", out restoreNormalImage);
+                System.Drawing.Image restoreHoverImage;
+                ClientUtils.TryReadBitmap("VideoClient.Images.PrideRix.RestoreButtonHover.png", out restoreHoverImage);
+                System.Drawing.Image restoreDownImage;
+                ClientUtils.TryReadBitmap("VideoClient.Images.PrideRix.RestoreButtonDown.png", out restoreDownImage);
                 MaximizeButton maximizeButton = new MaximizeButton(this.m_HostForm);
                 maximizeButton.TitleBoxOffset = new System.Drawing.Point(31, 5);
                 maximizeButton.TitleBoxSize = new System.Drawing.Size(24, 24);
-                maximizeButton.NormalImage = image_3;
-                maximizeButton.HoverImage = image_4;
-                maximizeButton.PressedImage = image_5;
+                maximizeButton.NormalImage = maxNormalImage;
+                maximizeButton.HoverImage = maxHoverImage;
+                maximizeButton.PressedImage = maxDownImage;
                 // The Max* slots take the restore images rather than a second maximise set.
-                maximizeButton.MaxNormalImage = image_6;
-                maximizeButton.MaxHoverImage = image_7;
-                maximizeButton.MaxPressedImage = image_8;
+                maximizeButton.MaxNormalImage = restoreNormalImage;
+                maximizeButton.MaxHoverImage = restoreHoverImage;
+                maximizeButton.MaxPressedImage = restoreDownImage;
                 base.AddButton(maximizeButton);
-                System.Drawing.Image image_9;
-                ClientUtils.TryReadBitmap("VideoClient.Images.PrideRix.MiniButtonNormal.png", out image_9);
-                System.Drawing.Image image_10;
-                ClientUtils.TryReadBitmap("VideoClient.Images.PrideRix.MiniButtonHover.png", out image_10);
-                System.Drawing.Image image_11;
-                ClientUtils.TryReadBitmap("VideoClient.Images.PrideRix.MiniButtonDown.png", out image_11);
+                System.Drawing.Image miniNormalImage;
+                ClientUtils.TryReadBitmap("VideoClient.Images.PrideRix.MiniButtonNormal.png", out miniNormalImage);
+                System.Drawing.Image miniHoverImage;
+                ClientUtils.TryReadBitmap("VideoClient.Images.PrideRix.MiniButtonHover.png", out miniHoverImage);
+                System.Drawing.Image miniDownImage;
+                ClientUtils.TryReadBitmap("VideoClient.Images.PrideRix.MiniButtonDown.png", out miniDownImage);
                 MinimizeButton minimizeButton = new MinimizeButton(this.m_HostForm);
                 minimizeButton.TitleBoxOffset = new System.Drawing.Point(57, 5);
                 minimizeButton.TitleBoxSize = new System.Drawing.Size(24, 24);
-                minimizeButton.NormalImage = image_9;
-                minimizeButton.HoverImage = image_10;
-                minimizeButton.PressedImage = image_11;
+                minimizeButton.NormalImage = miniNormalImage;
+                minimizeButton.HoverImage = miniHoverImage;
+                minimizeButton.PressedImage = miniDownImage;
                 base.AddButton(minimizeButton);
             }
             catch
