@@ -101,10 +101,10 @@ namespace VideoClient
 
                 // An empty or malformed version string makes Version.Parse throw, and the catch
                 // below only logs, so login continues without updating.
-                Version localVersion = Version.Parse(version);
+                Version latestVersion = Version.Parse(version);
                 // Only a strictly newer server version triggers an update; an equal or older one
                 // is ignored.
-                if (currentVersion < localVersion)
+                if (currentVersion < latestVersion)
                 {
                     StartUpdate(response.Result.Url, version);
                 }

@@ -32,8 +32,8 @@ namespace VideoClient
             string appConfigXml;
             if (ClientUtils.TryReadEmbeddedResource(AppConstants.EMBEDDED_RESOURCE_NAME_APP_CONFIG, out appConfigXml))
             {
-                AppConfig c = JalmeBex.Utility.Misc.XmlHelper.Parse<AppConfig>(appConfigXml);
-                AppContext.Context.Initialize(null, c);
+                AppConfig appConfig = JalmeBex.Utility.Misc.XmlHelper.Parse<AppConfig>(appConfigXml);
+                AppContext.Context.Initialize(null, appConfig);
             }
         }
 
