@@ -749,8 +749,7 @@ namespace VideoClient
 
         public String GetCurrentIP()
         {
-            String ips = DataAccessor.GetCurrentIP();
-            return ips;
+            return DataAccessor.GetCurrentIP();
         }
 
         public String UpLoadLog()

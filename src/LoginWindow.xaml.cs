@@ -126,11 +126,9 @@ namespace VideoClient
             {
                 Hide();
                 ClientUpdateWindow clientUpdateWindow = new ClientUpdateWindow(service, version);
-                bool startDownload = clientUpdateWindow.StartDownload();
-                if (startDownload)
+                if (clientUpdateWindow.StartDownload())
                 {
-                    bool startUpdate = clientUpdateWindow.StartUpdate();
-                    if (startUpdate)
+                    if (clientUpdateWindow.StartUpdate())
                     {
                         // Exits the whole application once the updater has started.
                         App.Current.Shutdown();

@@ -30,9 +30,7 @@ namespace VideoClient.Utils
                     // A process's "% Processor Time" is summed over all cores, so it can reach 100
                     // × ProcessorCount; dividing brings it to 0–100. Example: 4 cores reading 200
                     // gives 50.
-                    float cpuload= pcCpuLoad.NextValue() / Environment.ProcessorCount;
-
-                    return cpuload;
+                    return pcCpuLoad.NextValue() / Environment.ProcessorCount;
                 }
                 catch(Exception e)
                 {
@@ -121,10 +119,9 @@ namespace VideoClient.Utils
                 try
                 {
                     //获取主频
-                    string cpuInfo = ob.GetPropertyValue("Name").ToString()
+                    return ob.GetPropertyValue("Name").ToString()
                         + "," + ob.GetPropertyValue("CurrentClockSpeed").ToString() + " Mhz"
                         + "," + Environment.ProcessorCount.ToString() + " 个处理器";
-                    return cpuInfo;
                 }
                 catch { }
             }
