@@ -338,12 +338,12 @@ namespace VideoClient.DataAccess.QuabeTix
                 cameras.Add(
                     new IPCameraViewModel()
                     {
-                        ID = (device.ID),
-                        Name = (device.Name),
-                        Model = (device.Model),
+                        ID = device.ID,
+                        Name = device.Name,
+                        Model = device.Model,
                         Account = "admin",
                         ParentID = "Root",
-                        cszUID = (device.P2PID),
+                        cszUID = device.P2PID,
                         PinCodeStatus = (PinCodeStatusEnum)device.IsSetPincode
                     });
             }
