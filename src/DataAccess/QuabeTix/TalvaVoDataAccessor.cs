@@ -59,7 +59,7 @@ namespace VideoClient.DataAccess.QuabeTix
             request.Headers.Add(authKey, authValue);
             request.Timeout = recvTimeout;
             // 使用只接受有效证书的验证策略
-            ServicePointManager.CertificatePolicy = new AcceptAllCertificatePolicy();
+            ServicePointManager.CertificatePolicy = new ValidCertificatePolicy();
             return request;
         }
 
@@ -679,9 +679,9 @@ namespace VideoClient.DataAccess.QuabeTix
     /// <summary>
     /// Accepts a server certificate only when the framework reports no problem (certProb == 0).
     /// </summary>
-    internal class AcceptAllCertificatePolicy : ICertificatePolicy
+    internal class ValidCertificatePolicy : ICertificatePolicy
     {
-        public AcceptAllCertificatePolicy()
+        public ValidCertificatePolicy()
         {
         }
 
