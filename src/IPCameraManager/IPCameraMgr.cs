@@ -152,9 +152,9 @@ namespace VideoClient.IPCameraManager
                     logger.WarnFormat("InteropConstants.Tutk_avDeInitialize调用失败, AVCode = {0}", ret);
                 }
             }
-            catch (System.Exception noUsedException)
+            catch (System.Exception ex)
             {
-                logger.Error("释放Tutk异常", noUsedException);
+                logger.Error("释放Tutk异常", ex);
             }
 
             logger.Info("IPCameraMgr释放完毕");
@@ -205,14 +205,14 @@ namespace VideoClient.IPCameraManager
 
                 // The as cast yields null when the config is not an IPCameraChannelConfigTutk, and
                 // reading Account then throws NullReferenceException.
-                IPCameraChannelConfigTutk channeCfgTutk = channelCfg as IPCameraChannelConfigTutk;
-                OpenChannelParameter voiceParameter = new OpenChannelParameter()
+                IPCameraChannelConfigTutk channelCfgTutk = channelCfg as IPCameraChannelConfigTutk;
+                OpenChannelParameter openParameter = new OpenChannelParameter()
                 {
                     DeviceID = channelCfg.DeviceID,
-                    Account = channeCfgTutk.Account,
-                    Password = channeCfgTutk.Password
+                    Account = channelCfgTutk.Account,
+                    Password = channelCfgTutk.Password
                 };
-                ret = mediaChannel.Open(voiceParameter);
+                ret = mediaChannel.Open(openParameter);
                 if (ret != (int)TutkConstants.ErrorCode_IOTC.IOTC_ER_NoERROR)
                 {
                     // Close gives back the session that the failed Open reserved.
