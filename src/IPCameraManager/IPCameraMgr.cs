@@ -109,7 +109,7 @@ namespace VideoClient.IPCameraManager
         /// maps. The class needs one of the two Initialize methods to succeed before any other
         /// call.
         /// </summary>
-        public int Initialize_(Dictionary<string, object> setting)
+        public int InitializePlayer(Dictionary<string, object> setting)
         {
             int ret = InteropConstants.VideoPlayerTutk_Init(InteropConstants.PlayerOSInitType.OS_Windows7);
             if (ret != (int)TutkConstants.ErrorCode_IOTC.IOTC_ER_NoERROR)
