@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Threading;
 using log4net;
 using VideoClient.Interop;
 using VideoClient.IPCameraManager.IPCameraChannel;
@@ -31,45 +30,7 @@ namespace VideoClient.IPCameraManager
         private const int UDP_PORT = 0;
         private static ILog logger = LogManager.GetLogger("IPCameraMgr");
 
-        /// <summary>
-        /// The add and remove accessors update cb without a lock. Delegates are immutable, so each
-        /// change builds a new delegate and CompareExchange stores it only if cb still holds the
-        /// value that was read. Otherwise the loop retries with the newer value, so a concurrent
-        /// add or remove is never lost.
-        /// </summary>
-        public event Action<IPCameraChannel.IIPCameraChannel, DataReceivedEventArgs> MediaDataReceived
-        {
-            add
-            {
-                Action<IPCameraChannel.IIPCameraChannel, DataReceivedEventArgs> copy = cb;
-                Action<IPCameraChannel.IIPCameraChannel, DataReceivedEventArgs> original;
-                do
-                {
-                    original = copy;
-                    Action<IPCameraChannel.IIPCameraChannel, DataReceivedEventArgs> desired = original +
-                                                                                              value;
-                    copy = Interlocked.CompareExchange(ref cb, desired, original);
-                } while (copy != original);
-            }
-            remove
-            {
-                Action<IPCameraChannel.IIPCameraChannel, DataReceivedEventArgs> copy = cb;
-                Action<IPCameraChannel.IIPCameraChannel, DataReceivedEventArgs> original;
-                do
-                {
-                    original = copy;
-                    Action<IPCameraChannel.IIPCameraChannel, DataReceivedEventArgs> desired = original -
-                                                                                              value;
-                    copy = Interlocked.CompareExchange(ref cb, desired, original);
-                } while (copy != original);
-            }
-        }
-
-        /// <summary>
-        /// This is the backing field for MediaDataReceived. It is null while no handler is
-        /// attached.
-        /// </summary>
-        private Action<IPCameraChannel.IIPCameraChannel, DataReceivedEventArgs> cb;
+        public event Action<IPCameraChannel.IIPCameraChannel, DataReceivedEventArgs> MediaDataReceived;
 
         private Dictionary<string, IPCameraChannel.IIPCameraChannel> cameraChannelMap;
         private List<string> voiceList;
@@ -516,7 +477,7 @@ namespace VideoClient.IPCameraManager
         private void MediaChannel_DataReceived(object sender, DataReceivedEventArgs args)
         {
             // Read once: a handler removed on another thread cannot turn the call into null.
-            Action<IPCameraChannel.IIPCameraChannel, DataReceivedEventArgs> handler = this.cb;
+            Action<IPCameraChannel.IIPCameraChannel, DataReceivedEventArgs> handler = this.MediaDataReceived;
             if (handler == null)
             {
                 return;
