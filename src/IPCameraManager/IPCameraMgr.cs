@@ -345,8 +345,7 @@ namespace VideoClient.IPCameraManager
                 return (int)TutkConstants.ErrorCode_IPCam.ERROR_IPCAM_DID_DISMATCH;
             }
 
-            int ret = mediaChannel.PTZControl(parameter);
-            return ret;
+            return mediaChannel.PTZControl(parameter);
         }
 
         public int StartVoiceCall(string deviceID)
@@ -402,9 +401,7 @@ namespace VideoClient.IPCameraManager
         /// <returns></returns>
         private IIPCameraChannel CreateIPCameraChannel(IPCameraChannelConfig channelCfg)
         {
-            IPCameraChannelTypeEnum type = channelCfg.Type;
-
-            switch (type)
+            switch (channelCfg.Type)
             {
                 case IPCameraChannelTypeEnum.Tutk:
                     return new IPCameraChannelTutk();
