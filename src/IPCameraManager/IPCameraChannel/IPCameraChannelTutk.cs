@@ -156,7 +156,7 @@ namespace VideoClient.IPCameraManager.IPCameraChannel
             // The AV client runs on IOTC channel 0. A negative return is an error code; otherwise
             // it is the index that every later call uses.
             this.avIndex = InteropConstants.Tutk_avClientStart(this.sessionID, param.Account, param.Password,
-                                channelCfg.ConnectTimeout, out servType, (byte)0);
+                                channelCfg.ConnectTimeout, out servType, 0);
 
             if (avIndex < 0)
             {
@@ -1124,35 +1124,35 @@ namespace VideoClient.IPCameraManager.IPCameraChannel
             {
                 case PanDirectionEnum.Down:
                     data[0] = 2;
-                    data[1] = (byte)0;
+                    data[1] = 0;
                     break;
                 case PanDirectionEnum.Left:
                     data[0] = 3;
-                    data[1] = (byte)0;
+                    data[1] = 0;
                     break;
                 case PanDirectionEnum.LongDown:
                     data[0] = 2;
-                    data[1] = (byte)1;
+                    data[1] = 1;
                     break;
                 case PanDirectionEnum.LongLeft:
                     data[0] = 3;
-                    data[1] = (byte)1;
+                    data[1] = 1;
                     break;
                 case PanDirectionEnum.LongRight:
                     data[0] = 6;
-                    data[1] = (byte)1;
+                    data[1] = 1;
                     break;
                 case PanDirectionEnum.LongUp:
                     data[0] = 1;
-                    data[1] = (byte)1;
+                    data[1] = 1;
                     break;
                 case PanDirectionEnum.Right:
                     data[0] = 6;
-                    data[1] = (byte)0;
+                    data[1] = 0;
                     break;
                 case PanDirectionEnum.Up:
                     data[0] = 1;
-                    data[1] = (byte)0;
+                    data[1] = 0;
                     break;
                 default:
                     return null;
