@@ -745,7 +745,7 @@ namespace VideoClient.IPCameraManager.IPCameraChannel
             return (int)ConstantCodeEnum.NoError;
         }
 
-        private uint number = 0;
+        private uint audioFrameNumber = 0;
         public int SendAudioData(byte[] audioData)
         {
             // Whole seconds since 1970-01-01, measured from local time rather than UTC. For
@@ -760,12 +760,12 @@ namespace VideoClient.IPCameraManager.IPCameraChannel
             frameInfo[2] = 2;
             frameInfo[3] = 0;
             frameInfo[4] = 0;
-            Buffer.BlockCopy(UInt2ByteArrayLittle(number), 0, frameInfo, 6, 4);
+            Buffer.BlockCopy(UInt2ByteArrayLittle(audioFrameNumber), 0, frameInfo, 6, 4);
             Buffer.BlockCopy(UInt2ByteArrayLittle(timestamp), 0, frameInfo, 12, 4);
-            // number counts every frame sent through SendAudioData and is never reset, so it keeps
-            // rising across voice calls. Unchecked arithmetic wraps it from uint.MaxValue back to
-            // 0.
-            ++number;
+            // audioFrameNumber counts every frame sent through SendAudioData and is never reset, so
+            // it keeps rising across voice calls. Unchecked arithmetic wraps it from uint.MaxValue
+            // back to 0.
+            ++audioFrameNumber;
 
             // Pinned, so the GC cannot move the arrays while the native call reads them.
             GCHandle audioDataHandle = GCHandle.Alloc(audioData, GCHandleType.Pinned);
@@ -1044,21 +1044,21 @@ namespace VideoClient.IPCameraManager.IPCameraChannel
                 GCHandle sendDataHandle = GCHandle.Alloc(sendData, GCHandleType.Pinned);
                 IntPtr sendDataPtr = sendDataHandle.AddrOfPinnedObject();
 
-                int out_ret = InteropConstants.Tutk_IOTC_Session_Write(sessionID, sendDataPtr, 12, (byte)iotcChannelIDKeepAlive);
+                int ret = InteropConstants.Tutk_IOTC_Session_Write(sessionID, sendDataPtr, 12, (byte)iotcChannelIDKeepAlive);
                 sendDataHandle.Free();
                 // Write returns 0 or a positive count on success; only a negative value is a
                 // failure.
-                if (out_ret == (int)InteropConstants.IotcErrCode.IOTC_ER_NoERROR)
+                if (ret == (int)InteropConstants.IotcErrCode.IOTC_ER_NoERROR)
                 {
                     logger.Info("发送保活数据成功");
                 }
-                else if (out_ret > 0)
+                else if (ret > 0)
                 {
                     logger.Info("发送保活数据成功");
                 }
                 else
                 {
-                    logger.WarnFormat("发送保活数据失败, IOTCCode = {0}", out_ret);
+                    logger.WarnFormat("发送保活数据失败, IOTCCode = {0}", ret);
                 }
             }
             catch (Exception ex)
