@@ -478,12 +478,10 @@ namespace VideoClient.IPCameraManager.IPCameraChannel
 
             // Each stream goes to a new file in the working directory, named by a fresh GUID with
             // no extension. FileMode.Create would overwrite an existing file of that name.
-            Guid temp = Guid.NewGuid();
-            string fileName = temp.ToString();
+            string fileName = Guid.NewGuid().ToString();
             this.videoFs = new FileStream(fileName, FileMode.Create);
 
-            temp = Guid.NewGuid();
-            fileName = temp.ToString();
+            fileName = Guid.NewGuid().ToString();
             this.audioFs = new FileStream(fileName, FileMode.Create);
 
             // The flag is set only after both streams exist, because the receive threads write as
