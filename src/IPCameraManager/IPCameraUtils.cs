@@ -20,9 +20,5 @@ namespace VideoClient.IPCameraManager
         {
             return (uint)Interlocked.Increment(ref VoiceCallPhoneID);
         }
-
-        static IPCameraUtils()
-        {
-        }
     }
 }
